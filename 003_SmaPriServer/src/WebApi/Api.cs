@@ -7,7 +7,7 @@ using HttpServer;
 using SmaPri.Server.WebApi.Exception;
 using SmaPri.Server.WebApi.Helper;
 using SmaPri.Server.WebApi.Store;
-using Peltazo.Logging;
+using Jaf.Logging;
 using SmaPri.Server.Authentication;
 
 namespace SmaPri.Server.WebApi

@@ -4,7 +4,7 @@ using System.Linq;
 using SmaPri.Server.WebApi.Exception;
 using SmaPri.Server.WebApi.Helper;
 using SmaPri.Server.WebApi.Store;
-using Peltazo.Logging;
+using Jaf.Logging;
 using SmaPri.Server.WebApi.Util;
 using SmaPri.Server.Authentication;
 using SmaPri.Server.PeltazoUtil;

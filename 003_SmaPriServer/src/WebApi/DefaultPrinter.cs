@@ -1,4 +1,4 @@
-using Peltazo.Logging;
+using Jaf.Logging;
 using SmaPri.Server.Authentication;
 using SmaPri.Server.Helper;
 using SmaPri.Server.PeltazoUtil;
@@ -53,7 +53,7 @@ namespace SmaPri.Server.WebApi
                 try
                 {
                     IpcChannel = new IpcServerChannel(_properties, null);
-                    ChannelServices.RegisterChannel(IpcChannel, true);
+                    ChannelServices.RegisterChannel(IpcChannel, IPCPort.EnsureSecurity);
                     // The shared object is published before Ptpc.exe starts so the child process
                     // can write the printer list into it.
                     System.Runtime.Remoting.RemotingServices.Marshal(sharePrinters, IPCPort.ShareDefaultPrinter, typeof(SharePrinters));

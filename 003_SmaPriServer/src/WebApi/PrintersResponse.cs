@@ -6,7 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 
-using Peltazo.Logging;
+using Jaf.Logging;
 
 using SmaPri.Server.Authentication;
 using SmaPri.Server.Helper;
@@ -64,14 +64,14 @@ namespace SmaPri.Server.WebApi
                 try
                 {
                     serverChannel = new IPC.IpcServerChannel(_properties, null);
-                    ChannelServices.RegisterChannel(serverChannel, true);
+                    ChannelServices.RegisterChannel(serverChannel, IPCPort.EnsureSecurity);
                     // The object must be published before the helper starts, because the helper
                     // reads and writes it through the channel.
                     RemotingServices.Marshal(sharePrinters, IPCPort.SharePrinters, typeof(SharePrinters));
 
                     string command = System.IO.Path.Combine(InfoHelper.GetExePath(), "Ptpc.exe");
                     StringBuilder args = new StringBuilder();
-                    args.Append('"' + RegistryManager.DebugLog + "\" ");
+                    args.Append("\"" + RegistryManager.DebugLog + "\" ");
                     args.Append("\"Printers\" ");
 
                     Executor executor = new Executor();
@@ -346,7 +346,7 @@ namespace SmaPri.Server.WebApi
                 try
                 {
                     serverChannel = new IPC.IpcServerChannel(_properties, null);
-                    ChannelServices.RegisterChannel(serverChannel, true);
+                    ChannelServices.RegisterChannel(serverChannel, IPCPort.EnsureSecurity);
 
                     // The raw JSON body and the parsed info are both handed to the helper for
                     // validation.
@@ -356,7 +356,7 @@ namespace SmaPri.Server.WebApi
 
                     string command = System.IO.Path.Combine(InfoHelper.GetExePath(), "Ptpc.exe");
                     StringBuilder args = new StringBuilder();
-                    args.Append('"' + RegistryManager.DebugLog + "\" ");
+                    args.Append("\"" + RegistryManager.DebugLog + "\" ");
                     args.Append("\"Validate\" ");
 
                     Executor executor = new Executor();

@@ -2,7 +2,6 @@ using System;
 using System.Security.Permissions;
 
 using HttpServer;
-using HttpServer.Authentication;
 using HttpServer.HttpModules;
 using HttpServer.Messages;
 

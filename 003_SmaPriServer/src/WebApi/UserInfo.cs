@@ -1,7 +1,6 @@
 using System.Security.Permissions;
 
 using HttpServer;
-using HttpServer.Authentication;
 using HttpServer.HttpModules;
 using HttpServer.Messages;
 

@@ -19,7 +19,7 @@ namespace SmaPri.Server.WebApi.Jobid
         /// Seconds a reservation may wait for its upload: 10 * 60 = 600, ten minutes.
         /// </summary>
         private static readonly int JOB_ALIVE_TIME = 10 * 60;
-        private static readonly Peltazo.Logging.Logger logger = Peltazo.Logging.LoggerFactory.getLogger(typeof(JobidTable));
+        private static readonly Jaf.Logging.Logger logger = Jaf.Logging.LoggerFactory.getLogger(typeof(JobidTable));
 
         /// <summary>
         /// Capacity of the rotation ring. At most this many job ids are tracked before the oldest

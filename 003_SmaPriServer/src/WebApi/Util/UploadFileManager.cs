@@ -36,9 +36,9 @@ namespace SmaPri.Server.WebApi.Util
         {
 
             string execPath = InfoHelper.GetExePath();
-            // Keeps everything before the last backslash, so the result is the folder holding the
-            // executable, without a trailing separator.
-            string execDirPath = execPath.Substring(0, execPath.LastIndexOf("\\"));
+            // Keeps everything before the last separator, so the result is the parent of the
+            // executable's folder, without a trailing separator.
+            string execDirPath = execPath.Substring(0, execPath.LastIndexOf(Path.DirectorySeparatorChar));
             return Path.Combine(execDirPath, "tmp");
 
         }

@@ -52,6 +52,12 @@ namespace SmaPri.Server.WebApi.Store.share
         /// 印刷設定情報（共有クラス名）
         /// </summary>
         public static readonly string SharePrintReserve = "SharePrintReserve";
+
+        /// <summary>
+        /// IPCチャネルのセキュリティ: on for Windows; Mono cannot secure an IPC channel and refuses
+        /// to register one that asks for it.
+        /// </summary>
+        public static readonly bool EnsureSecurity = System.Type.GetType("Mono.Runtime") == null;
     }
 
     /// <summary>

@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using Microsoft.Win32;
+using SmaPri.Server;
+using SmaPri.Server.Helper;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SmaPri.Tests
+{
+    /// <summary>
+    /// Gives every test a registry and an event log of its own run (Mono keeps them where these
+    /// variables say), and the service started once through the Launcher.
+    /// </summary>
+    public abstract class HostTest
+    {
+        protected static readonly string Root = Path.Combine(Path.GetTempPath(), "smapri-tests-" + Guid.NewGuid().ToString("N"));
+        private static int _port;
+
+        static HostTest()
+        {
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Root, "eventlog"));
+            // The test runner's domain has no entry assembly, which the service takes for the
+            // folder it runs from: running this one makes it so, as the service's exe would.
+            if (Assembly.GetEntryAssembly() == null)
+            {
+                AppDomain.CurrentDomain.ExecuteAssembly(typeof(HostTest).Assembly.Location);
+            }
+        }
+
+        protected static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// Writes the settings out at once, so that a program started now reads them.
+        /// </summary>
+        protected static void FlushSettings()
+        {
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Melnetra\PrintService", true))
+            {
+                key.Flush();
+            }
+        }
+
+        protected static HttpResponseMessage Send(HttpMethod method, string path, string password = null, HttpContent content = null)
+        {
+            lock (Root)
+            {
+                if (_port == 0)
+                {
+                    _port = FreePort();
+                    RegistryManager.ServicePort = _port;
+                    Launcher.Start();
+                    AppDomain.CurrentDomain.ProcessExit += (s, e) => Launcher.Stop();
+                }
+            }
+            using (var client = new HttpClient())
+            {
+                var request = new HttpRequestMessage(method, "http://127.0.0.1:" + _port + "/" + path) { Content = content };
+                if (password != null)
+                {
+                    request.Headers.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("any:" + password)));
+                }
+                return client.SendAsync(request).Result;
+            }
+        }
+
+        protected static string Body(HttpResponseMessage response)
+        {
+            return response.Content.ReadAsStringAsync().Result;
+        }
+    }
+}
+
+namespace SmaPri.Tests
+{
+    /// <summary>
+    /// Run by HostTest so that the test domain has an entry assembly in the output folder.
+    /// </summary>
+    public static class Program
+    {
+        public static void Main()
+        {
+        }
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using SmaPri.Server.WebApi.Exception;
+using SmaPri.Server.WebApi.Jobid;
+using SmaPri.Server.WebApi.Store;
+using Xunit;
+
+namespace SmaPri.Tests
+{
+    public class JobidTableTests : HostTest
+    {
+        private readonly JobidTable _table = new JobidTable();
+
+        private string Reserve(JobState state)
+        {
+            string jobid = _table.Add(new PrintReserveStore());
+            _table.UpdateStatus(jobid, state);
+            return jobid;
+        }
+
+        /// <summary>
+        /// Moves the job's reservation 601 seconds into the past.
+        /// </summary>
+        private static void Expire(string jobid)
+        {
+            var hash = (IDictionary)typeof(JobidTable).GetField("_hash", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            object store = hash[jobid];
+            store.GetType().GetField("_reserveStartTime", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(store, DateTime.Now.Ticks - 601L * 10000000);
+        }
+
+        private static string ErrorOf(Action action)
+        {
+            return Assert.Throws<InternalServerException>(action).Error;
+        }
+
+        [Fact]
+        public void StatesMoveAsTheRoutesExpect()
+        {
+            string jobid = _table.Add(new PrintReserveStore());
+            Assert.Equal("INSERT_WAIT", _table.GetStatus(jobid).JobState);
+            Assert.Equal(JobState.InsertWait.ToMessage(), _table.GetStatus(jobid).ErrorCode);
+            Assert.Equal("DUPLICATION_PRINT_JOB", ErrorOf(() => _table.IsUploadWait(jobid)));
+
+            _table.UpdateStatus(jobid, JobState.UploadWait);
+            Assert.Equal("7000", _table.GetStatus(jobid).ErrorCode);
+            Assert.True(_table.IsUploadWait(jobid));
+            Assert.True(_table.IsPrint(jobid));
+
+            _table.Cancel(jobid);
+            Assert.Equal("PRINT_JOB_CANCEL", _table.GetStatus(jobid).JobState);
+            Assert.False(_table.IsPrint(jobid));
+
+            Assert.False(_table.IsUploadWait("unknown"));
+            Assert.False(_table.IsPrint("unknown"));
+            Assert.Equal("NOT_FOUND_JOBID", ErrorOf(() => _table.Cancel("unknown")));
+        }
+
+        [Fact]
+        public void AnUploadAfterTenMinutesIsRefused()
+        {
+            string jobid = Reserve(JobState.UploadWait);
+            Expire(jobid);
+            Assert.Equal("RESERVE_TIMEOUT", ErrorOf(() => _table.IsUploadWait(jobid)));
+            Assert.Equal("UPLOAD_ERROR", _table.GetStatus(jobid).JobState);
+
+            string waiting = Reserve(JobState.UploadWait);
+            Expire(waiting);
+            Assert.Equal("UPLOAD_ERROR", _table.GetStatus(waiting).JobState);
+        }
+
+        [Fact]
+        public void TheRingHoldsTwoHundredLiveJobsAndReusesFinishedOrExpiredOnes()
+        {
+            var ids = new List<string>();
+            for (int i = 0; i < 200; i++)
+            {
+                ids.Add(Reserve(JobState.UploadWait));
+            }
+            try
+            {
+                Assert.Equal("PRINT_JOBID_OVER_LIMIT", ErrorOf(() => _table.Add(new PrintReserveStore())));
+
+                _table.UpdateStatus(ids[0], JobState.PrintJobOk);
+                ids.Add(Reserve(JobState.UploadWait));
+                Assert.Equal("NOT_FOUND_JOBID", ErrorOf(() => _table.GetStatus(ids[0])));
+
+                Expire(ids[1]);
+                ids.Add(Reserve(JobState.UploadWait));
+                Assert.Equal("NOT_FOUND_JOBID", ErrorOf(() => _table.GetStatus(ids[1])));
+            }
+            finally
+            {
+                foreach (string jobid in ids.GetRange(2, ids.Count - 2))
+                {
+                    _table.UpdateStatus(jobid, JobState.PrintJobOk);
+                }
+            }
+        }
+    }
+}

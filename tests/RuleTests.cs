@@ -1,0 +1,120 @@
+using System;
+using System.IO;
+using Microsoft.Win32;
+using SmaPri.Server;
+using SmaPri.Server.Helper;
+using SmaPri.Server.WebApi.Exception;
+using SmaPri.Server.WebApi.Store;
+using SmaPri.Server.WebApi.Util;
+using Xunit;
+
+namespace SmaPri.Tests
+{
+    public class RuleTests : HostTest
+    {
+        private readonly UploadFileManager _manager = new UploadFileManager();
+
+        [Fact]
+        public void UploadsGoBesideTheProgramFolder()
+        {
+            string bin = Path.GetDirectoryName(typeof(Launcher).Assembly.Location);
+            Assert.Equal(Path.Combine(Path.GetDirectoryName(bin), "tmp", "job"), _manager.GetSavePath("job"));
+        }
+
+        [Fact]
+        public void LongFileNamesAreCutToThePathLimitKeepingTheExtension()
+        {
+            Assert.False(_manager.IsSavePathOverLimit("a.txt"));
+            Assert.Equal("a.txt", _manager.CutFileName("a.txt"));
+
+            string name = new string('x', 300) + ".docx";
+            Assert.True(_manager.IsSavePathOverLimit(name));
+            string cut = _manager.CutFileName(name);
+            Assert.EndsWith("x.docx", cut);
+            Assert.False(_manager.IsSavePathOverLimit(cut));
+
+            Assert.Throws<ArgumentOutOfRangeException>(() => _manager.CutFileName("x." + new string('e', 300)));
+        }
+
+        [Fact]
+        public void ErrorsCarryTheirWireNamesAndCodes()
+        {
+            var notFound = new InternalServerException(Error.NotFoundPrinter);
+            Assert.Equal("NOT_FOUND_PRINTER", notFound.Error);
+            Assert.Equal("5100", notFound.MessageCode);
+            Assert.Equal("TRIAL_PERIOD_END", new InternalServerException(Error.TrialPeriodEnd).Error);
+
+            var bad = new BadRequestException("filename", BadRequest.BadInvalidInputValue);
+            Assert.Equal(new[] { "filename" }, bad.BadRequest);
+            Assert.Equal(new[] { "2" }, bad.BadReasonCode);
+            Assert.Equal("7400", JobState.PrintJobError.ToCode());
+        }
+
+        [Fact]
+        public void TrialDaysCountFromTheFirstRunAndEndAfterThirty()
+        {
+            try
+            {
+                DeleteTrialStart();
+                Assert.Equal(30, LicenseCheck.INSTANCE.getLastTrialDays());
+                Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), (string)RegistryManager.GetValue("TrialStart", ""));
+
+                SetTrialStart(DateTime.Today.AddDays(-29).ToString("yyyy-MM-dd"));
+                Assert.Equal(1, LicenseCheck.INSTANCE.getLastTrialDays());
+                SetTrialStart(DateTime.Today.AddDays(-30).ToString("yyyy-MM-dd"));
+                Assert.Equal(-1, LicenseCheck.INSTANCE.getLastTrialDays());
+                SetTrialStart(DateTime.Today.AddDays(1).ToString("yyyy-MM-dd"));
+                Assert.Equal(-1, LicenseCheck.INSTANCE.getLastTrialDays());
+                SetTrialStart("not a date");
+                Assert.Equal(-1, LicenseCheck.INSTANCE.getLastTrialDays());
+            }
+            finally
+            {
+                DeleteTrialStart();
+            }
+        }
+
+        [Fact]
+        public void ProductKeysAreRefusedSoTheModeFollowsTheTrial()
+        {
+            try
+            {
+                LicenseCheck.INSTANCE.setProductKey("ABCD-EFGH-IJKL-MNOP");
+                Assert.False(LicenseCheck.INSTANCE.IsValid(LicenseCheck.INSTANCE.getProductKey()));
+                Assert.Null(LicenseCheck.INSTANCE.getSerialID());
+
+                DeleteTrialStart();
+                Operation.UpdateMode();
+                Assert.Equal((int)Operation.Mode.Trial, Operation.GetMode());
+                Operation.Expire();
+
+                SetTrialStart(DateTime.Today.AddDays(-30).ToString("yyyy-MM-dd"));
+                Operation.UpdateMode();
+                Assert.Equal((int)Operation.Mode.Invalid, Operation.GetMode());
+                Assert.Equal("TRIAL_PERIOD_END", Assert.Throws<InternalServerException>(() => Operation.Expire()).Error);
+            }
+            finally
+            {
+                LicenseCheck.INSTANCE.setProductKey("");
+                DeleteTrialStart();
+                Operation.UpdateMode();
+            }
+        }
+
+        private static void SetTrialStart(string value)
+        {
+            RegistryManager.SetValue("TrialStart", value, RegistryValueKind.String);
+        }
+
+        private static void DeleteTrialStart()
+        {
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Melnetra\PrintService", true))
+            {
+                if (key != null)
+                {
+                    key.DeleteValue("TrialStart", false);
+                }
+            }
+        }
+    }
+}
