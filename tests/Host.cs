@@ -22,12 +22,24 @@ namespace SmaPri.Tests
     public abstract class HostTest
     {
         protected static readonly string Root = Path.Combine(Path.GetTempPath(), "smapri-tests-" + Guid.NewGuid().ToString("N"));
+        protected const string Password = "Print-Pass1";
+        protected static readonly string PdfViewerFolder = Path.Combine(Root, "SkyPDF");
         private static int _port;
 
         static HostTest()
         {
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
             Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Root, "eventlog"));
+            // The print account of stubs/host/run, set as the admin tool would, and a PDF viewer
+            // install folder of this run's own (written out at once: the service reads the key
+            // under another name, which Mono loads from disk).
+            RegistryManager.PrintAccountName = "printuser";
+            Directory.CreateDirectory(PdfViewerFolder);
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\SkyCom\SkyPDF Viewer"))
+            {
+                key.SetValue("InstallPath", PdfViewerFolder);
+                key.Flush();
+            }
             // The test runner's domain has no entry assembly, which the service takes for the
             // folder it runs from: running this one makes it so, as the service's exe would.
             if (Assembly.GetEntryAssembly() == null)

@@ -1,0 +1,36 @@
+/* Stand-in for the Windows DLLs: the plain tables the stand-ins read. Each table is a text file in
+ * the folder that WIN32_TABLES names, one entry a line, its columns split by tabs. */
+#ifndef WIN32STUB_H
+#define WIN32STUB_H
+
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+
+#define TABLE_COLUMNS 8
+
+/* Calls found(columns, count, context) for each line of the table until it returns nonzero;
+ * returns that value, or 0 when no line matched or the table is missing. */
+static int table_find(const char *table, int (*found)(char **columns, int count, void *context), void *context)
+{
+    const char *dir = getenv("WIN32_TABLES");
+    char path[4096], line[4096];
+    int result = 0;
+    snprintf(path, sizeof path, "%s/%s", dir ? dir : ".", table);
+    FILE *file = fopen(path, "r");
+    if (!file)
+        return 0;
+    while (!result && fgets(line, sizeof line, file)) {
+        char *columns[TABLE_COLUMNS];
+        int count = 0;
+        line[strcspn(line, "\r\n")] = 0;
+        for (char *column = strtok(line, "\t"); column && count < TABLE_COLUMNS; column = strtok(NULL, "\t"))
+            columns[count++] = column;
+        if (count > 0)
+            result = found(columns, count, context);
+    }
+    fclose(file);
+    return result;
+}
+
+#endif

@@ -1,0 +1,103 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using Microsoft.Win32;
+using SmaPri.Server.Helper;
+using Xunit;
+
+namespace SmaPri.Tests
+{
+    public class AppsTests : HostTest
+    {
+        [Fact]
+        public void LoginTakesThePrintAccountsPasswordOnly()
+        {
+            Assert.Equal(HttpStatusCode.OK, Send(HttpMethod.Get, "apps", Password).StatusCode);
+            Assert.Equal(HttpStatusCode.Unauthorized, Send(HttpMethod.Get, "apps", "wrong").StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, Send(HttpMethod.Get, "nothing", Password).StatusCode);
+        }
+
+        [Fact]
+        public void TrialListsWordPdfTextAndJpegApplications()
+        {
+            HttpResponseMessage response = Send(HttpMethod.Get, "apps", Password);
+            Assert.Equal("{\"apps\":["
+                + "{\"content_type\":\"application/vnd.ms-word\",\"extensions\":[\".doc\",\".docx\"]},"
+                + "{\"content_type\":\"application/pdf\",\"extensions\":[\".pdf\"]},"
+                + "{\"content_type\":\"text/plain\",\"extensions\":[\".txt\"]},"
+                + "{\"content_type\":\"image/jpg\",\"extensions\":[\".jpg\",\".jpeg\"]}]}", Body(response));
+        }
+
+        [Fact]
+        public void AnApplicationTakenAwayTakesItsTypeOut()
+        {
+            string tables = Environment.GetEnvironmentVariable("WIN32_TABLES");
+            string withoutWord = Path.Combine(Root, "tables-without-word");
+            Directory.CreateDirectory(withoutWord);
+            File.WriteAllLines(Path.Combine(withoutWord, "associations"),
+                File.ReadAllLines(Path.Combine(tables, "associations")).Where(line => !line.StartsWith(".doc")));
+            File.Copy(Path.Combine(tables, "accounts"), Path.Combine(withoutWord, "accounts"));
+            try
+            {
+                Environment.SetEnvironmentVariable("WIN32_TABLES", withoutWord);
+                string body = Body(Send(HttpMethod.Get, "apps", Password));
+                Assert.DoesNotContain("ms-word", body);
+                Assert.Contains("text/plain", body);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WIN32_TABLES", tables);
+            }
+        }
+
+        [Fact]
+        public void NoApplicationAtAllIsAnError()
+        {
+            string empty = Path.Combine(Root, "empty-windows");
+            Directory.CreateDirectory(empty);
+            string tables = Environment.GetEnvironmentVariable("WIN32_TABLES");
+            string systemRoot = Environment.GetEnvironmentVariable("SystemRoot");
+            string programs = Environment.GetEnvironmentVariable("programfiles");
+            string emptyTables = Path.Combine(empty, "tables");
+            Directory.CreateDirectory(emptyTables);
+            File.Copy(Path.Combine(tables, "accounts"), Path.Combine(emptyTables, "accounts"));
+            try
+            {
+                Environment.SetEnvironmentVariable("WIN32_TABLES", emptyTables);
+                Environment.SetEnvironmentVariable("SystemRoot", empty);
+                Environment.SetEnvironmentVariable("programfiles", empty);
+                Directory.Move(PdfViewerFolder, PdfViewerFolder + ".gone");
+                HttpResponseMessage response = Send(HttpMethod.Get, "apps", Password);
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+                Assert.Equal("{\"error\":\"NOT_FOUND_APPLICATION\",\"message\":\"5000\"}", Body(response));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WIN32_TABLES", tables);
+                Environment.SetEnvironmentVariable("SystemRoot", systemRoot);
+                Environment.SetEnvironmentVariable("programfiles", programs);
+                Directory.Move(PdfViewerFolder + ".gone", PdfViewerFolder);
+            }
+        }
+
+        [Fact]
+        public void AnEndedTrialRefusesTheRoutes()
+        {
+            try
+            {
+                RegistryManager.SetValue("TrialStart", DateTime.Today.AddDays(-30).ToString("yyyy-MM-dd"), RegistryValueKind.String);
+                HttpResponseMessage response = Send(HttpMethod.Get, "apps", Password);
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+                Assert.Equal("{\"error\":\"TRIAL_PERIOD_END\",\"message\":\"5700\"}", Body(response));
+                Assert.Contains("\"expire\":\"-1\"", Body(Send(HttpMethod.Get, "sysinfo")));
+            }
+            finally
+            {
+                RegistryManager.SetValue("TrialStart", DateTime.Today.ToString("yyyy-MM-dd"), RegistryValueKind.String);
+                Send(HttpMethod.Get, "apps", Password);
+            }
+        }
+    }
+}
