@@ -103,6 +103,8 @@ namespace SmaPri.Server.Printer
                 args.Append("\"Print\" ");
                 args.Append('"' + jobidTable.GetPrinterName(job.Jobid) + "\" ");
                 args.Append('"' + jobidTable.GetPrintFile(job.Jobid) + "\" ");
+                // The checked print ticket (Print Schema XML), in base64 to keep it one argument.
+                args.Append('"' + Convert.ToBase64String(Encoding.UTF8.GetBytes((string)jobidTable.GetPrintInfoStore(job.Jobid).Settings)) + '"');
 
                 int ret;
                 try
@@ -121,6 +123,15 @@ namespace SmaPri.Server.Printer
                 }
                 else
                 {
+                    // An exit code keeps only its low byte on Unix: report the PrintStatus it
+                    // came from, as Windows passes it whole.
+                    foreach (PrintStatus status in Enum.GetValues(typeof(PrintStatus)))
+                    {
+                        if (ret < 0x100 && ((int)status & 0xFF) == ret)
+                        {
+                            ret = (int)status;
+                        }
+                    }
                     jobidTable.UpdateStatus(job.Jobid, JobState.PrintJobError, ret.ToString());
                 }
             }

@@ -18,6 +18,7 @@ namespace SmaPri.Server.WebApi.Exception
         Unknown = 0,
         BadNotFoundMultipart = 1, //BadNotFoundMultipart
         BadInvalidInputValue = 2, //BadInvalidInputValue
+        RESTNOPTION = 3, //プリンタが対応していない設定
         BadFilenameTooLong = 4, //BadFilenameTooLong
         BadNotFoundData = 5, //BadNotFoundData
         BadNotFoundUploadFile = 6, //BadNotFoundUploadFile
