@@ -6,6 +6,7 @@ using System.Net.Http.Headers;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using System.Xml.Linq;
 using Microsoft.Win32;
 using SmaPri.Server;
 using SmaPri.Server.Helper;
@@ -24,6 +25,7 @@ namespace SmaPri.Tests
         protected static readonly string Root = Path.Combine(Path.GetTempPath(), "smapri-tests-" + Guid.NewGuid().ToString("N"));
         protected const string Password = "Print-Pass1";
         protected static readonly string PdfViewerFolder = Path.Combine(Root, "SkyPDF");
+        protected const string AllPrinters = "[[\"RICOH_MP_C3004\",\"winspool,USB001,15,45\"],[\"Plain_Printer\",\"winspool,LPT1:,15,45\"],[\"RICOH_MP_4055\",\"winspool,USB002,15,45\"]]";
         private static int _port;
 
         static HostTest()
@@ -40,6 +42,18 @@ namespace SmaPri.Tests
                 key.SetValue("InstallPath", PdfViewerFolder);
                 key.Flush();
             }
+            // What Windows keeps of the stand-in printers' drivers, and all of them allowed, as
+            // stubs/host/run sets them.
+            foreach (string file in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(typeof(HostTest).Assembly.Location), "printers")))
+            {
+                XElement printer = XElement.Load(file);
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\Control\Print\Environments\Windows x64\Drivers\Version-3\" + (string)printer.Attribute("driver")))
+                {
+                    key.SetValue("DriverVersion", (string)printer.Attribute("driverVersion"));
+                    key.Flush();
+                }
+            }
+            RegistryManager.PrinterDevice = AllPrinters;
             // The test runner's domain has no entry assembly, which the service takes for the
             // folder it runs from: running this one makes it so, as the service's exe would.
             if (Assembly.GetEntryAssembly() == null)
@@ -89,6 +103,30 @@ namespace SmaPri.Tests
                 }
                 return client.SendAsync(request).Result;
             }
+        }
+
+        protected static HttpResponseMessage Reserve(string printer, string filename, string settings)
+        {
+            string body = "{\"print\":{\"printer_name\":\"" + printer + "\",\"filename\":\"" + filename + "\",\"settings\":" + settings + "}}";
+            return Send(HttpMethod.Post, "print/reserve", Password, new StringContent(body, Encoding.UTF8, "application/json"));
+        }
+
+        protected static string JobidOf(HttpResponseMessage reserved)
+        {
+            string body = Body(reserved);
+            Assert.StartsWith("{\"jobid\":\"", body);
+            return body.Substring(10, 36);
+        }
+
+        /// <summary>
+        /// Moves the job's reservation 601 seconds into the past.
+        /// </summary>
+        protected static void Expire(string jobid)
+        {
+            var hash = (System.Collections.IDictionary)typeof(SmaPri.Server.WebApi.Jobid.JobidTable).GetField("_hash", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            object store = hash[jobid];
+            store.GetType().GetField("_reserveStartTime", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(store, DateTime.Now.Ticks - 601L * 10000000);
         }
 
         protected static string Body(HttpResponseMessage response)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using SmaPri.Server.WebApi.Exception;
 using SmaPri.Server.WebApi.Jobid;
@@ -18,17 +19,6 @@ namespace SmaPri.Tests
             string jobid = _table.Add(new PrintReserveStore());
             _table.UpdateStatus(jobid, state);
             return jobid;
-        }
-
-        /// <summary>
-        /// Moves the job's reservation 601 seconds into the past.
-        /// </summary>
-        private static void Expire(string jobid)
-        {
-            var hash = (IDictionary)typeof(JobidTable).GetField("_hash", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            object store = hash[jobid];
-            store.GetType().GetField("_reserveStartTime", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(store, DateTime.Now.Ticks - 601L * 10000000);
         }
 
         private static string ErrorOf(Action action)
@@ -71,9 +61,22 @@ namespace SmaPri.Tests
             Assert.Equal("UPLOAD_ERROR", _table.GetStatus(waiting).JobState);
         }
 
+        /// <summary>
+        /// Ends every job in the table, so that none of them holds its ring slot.
+        /// </summary>
+        private void FinishAll()
+        {
+            var hash = (IDictionary)typeof(JobidTable).GetField("_hash", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            foreach (string jobid in hash.Keys.Cast<string>().ToList())
+            {
+                _table.UpdateStatus(jobid, JobState.PrintJobOk);
+            }
+        }
+
         [Fact]
         public void TheRingHoldsTwoHundredLiveJobsAndReusesFinishedOrExpiredOnes()
         {
+            FinishAll();
             var ids = new List<string>();
             for (int i = 0; i < 200; i++)
             {
@@ -93,10 +96,7 @@ namespace SmaPri.Tests
             }
             finally
             {
-                foreach (string jobid in ids.GetRange(2, ids.Count - 2))
-                {
-                    _table.UpdateStatus(jobid, JobState.PrintJobOk);
-                }
+                FinishAll();
             }
         }
     }

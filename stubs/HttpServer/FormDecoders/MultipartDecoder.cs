@@ -47,8 +47,8 @@ namespace HttpServer.FormDecoders
                 string headers = encoding.GetString(bytes, start, headersEnd - start);
                 int contentStart = headersEnd + headerEnd.Length;
                 int contentLength = next - 2 - contentStart;
-                Match name = Regex.Match(headers, "[; ]name=\"([^\"]*)\"");
-                Match filename = Regex.Match(headers, "filename=\"([^\"]*)\"");
+                Match name = Regex.Match(headers, "[; ]name=\"?([^\";\r\n]*)");
+                Match filename = Regex.Match(headers, "[; ]filename=\"?([^\";\r\n]*)");
                 if (filename.Success)
                 {
                     Directory.CreateDirectory(_savePath);
