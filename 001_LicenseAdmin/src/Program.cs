@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 
 using Jaf.Logging;
@@ -46,6 +47,7 @@ namespace LicenseAdmin
                 // returns.
                 using (new Mutex(true, "IxlaLor", out isNew))
                 {
+                    isNew = isNew && LockInstance("IxlaLor");
                     if (!isNew)
                     {
                         MessageBox.Show("既に起動されています");
@@ -75,6 +77,31 @@ namespace LicenseAdmin
                 MessageBoxIcon.Error);
         }
 
+
+        private static FileStream instanceLock;
+
+        /// <summary>
+        /// Mono keeps a named mutex inside its own process, so there a copy running in another
+        /// process is found by the lock it holds on a file named after the mutex. On Windows the
+        /// mutex alone decides.
+        /// </summary>
+        private static bool LockInstance(string name)
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+            {
+                return true;
+            }
+            try
+            {
+                instanceLock = new FileStream(Path.Combine(Path.GetTempPath(), name + ".lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                instanceLock.Lock(0, 1);
+                return true;
+            }
+            catch (IOException)
+            {
+                return false;
+            }
+        }
 
         public static bool IsAdministrator()
         {
