@@ -75,21 +75,31 @@ namespace SmaPri.Tests
             RegistryManager.PrinterDevice = "";
             Form2.initPrinterDevice();
             string dropped = null, chosen = null;
-            WithForm(form =>
+            try
             {
-                Field<TabControl>(form, "tabControl1").SelectTab("tabPrinter");
-                CheckedListBox list = Field<CheckedListBox>(form, "checkedListBox1");
-                Assert.True(list.Items.Count >= 2, "the host has at least two CUPS printers");
-                Assert.Equal(list.Items.Count, list.CheckedItems.Count);
-                dropped = (string)list.Items[0];
-                chosen = (string)list.Items[list.Items.Count - 1];
-                list.SetItemChecked(0, false);
-                Field<ComboBox>(form, "comboBox1").SelectedItem = chosen;
-                Click(form, "button7_Click");
-            });
-            string[][] saved = PrinterHelper.GetPrinterDeviceList();
-            Assert.Equal(chosen, saved[0][0]);
-            Assert.DoesNotContain(saved, printer => printer[0] == dropped);
+                WithForm(form =>
+                {
+                    Field<TabControl>(form, "tabControl1").SelectTab("tabPrinter");
+                    CheckedListBox list = Field<CheckedListBox>(form, "checkedListBox1");
+                    Assert.True(list.Items.Count >= 2, "the host has at least two CUPS printers");
+                    Assert.Equal(list.Items.Count, list.CheckedItems.Count);
+                    dropped = (string)list.Items[0];
+                    chosen = (string)list.Items[list.Items.Count - 1];
+                    list.SetItemChecked(0, false);
+                    Field<ComboBox>(form, "comboBox1").SelectedItem = chosen;
+                    Click(form, "button7_Click");
+                });
+                string[][] saved = PrinterHelper.GetPrinterDeviceList();
+                Assert.Equal(chosen, saved[0][0]);
+                Assert.DoesNotContain(saved, printer => printer[0] == dropped);
+                string printers = Body(Send(System.Net.Http.HttpMethod.Get, "printers", Password));
+                Assert.StartsWith("{\"printers\":[{\"printer_name\":\"" + chosen + "\"", printers);
+                Assert.DoesNotContain("\"" + dropped + "\"", printers);
+            }
+            finally
+            {
+                RegistryManager.PrinterDevice = AllPrinters;
+            }
         }
 
         [Fact]
