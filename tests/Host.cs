@@ -119,12 +119,19 @@ namespace SmaPri.Tests
         }
 
         /// <summary>
+        /// The service's job table, by job id.
+        /// </summary>
+        protected static System.Collections.IDictionary Jobs
+        {
+            get { return (System.Collections.IDictionary)typeof(SmaPri.Server.WebApi.Jobid.JobidTable).GetField("_hash", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
+        }
+
+        /// <summary>
         /// Moves the job's reservation 601 seconds into the past.
         /// </summary>
         protected static void Expire(string jobid)
         {
-            var hash = (System.Collections.IDictionary)typeof(SmaPri.Server.WebApi.Jobid.JobidTable).GetField("_hash", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            object store = hash[jobid];
+            object store = Jobs[jobid];
             store.GetType().GetField("_reserveStartTime", BindingFlags.NonPublic | BindingFlags.Instance)
                 .SetValue(store, DateTime.Now.Ticks - 601L * 10000000);
         }

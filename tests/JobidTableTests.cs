@@ -1,8 +1,6 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using SmaPri.Server.WebApi.Exception;
 using SmaPri.Server.WebApi.Jobid;
 using SmaPri.Server.WebApi.Store;
@@ -66,8 +64,7 @@ namespace SmaPri.Tests
         /// </summary>
         private void FinishAll()
         {
-            var hash = (IDictionary)typeof(JobidTable).GetField("_hash", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            foreach (string jobid in hash.Keys.Cast<string>().ToList())
+            foreach (string jobid in Jobs.Keys.Cast<string>().ToList())
             {
                 _table.UpdateStatus(jobid, JobState.PrintJobOk);
             }
