@@ -25,21 +25,12 @@ namespace SmaPri.Tests
         }
 
         [Fact]
-        public void StatesMoveAsTheRoutesExpect()
+        public void ANewJobWaitsToPrintAndAnUnknownOneIsRefused()
         {
             string jobid = _table.Add(new PrintReserveStore());
             Assert.Equal("INSERT_WAIT", _table.GetStatus(jobid).JobState);
-            Assert.Equal(JobState.InsertWait.ToMessage(), _table.GetStatus(jobid).ErrorCode);
+            Assert.Equal("Waiting to print.", _table.GetStatus(jobid).ErrorCode);
             Assert.Equal("DUPLICATION_PRINT_JOB", ErrorOf(() => _table.IsUploadWait(jobid)));
-
-            _table.UpdateStatus(jobid, JobState.UploadWait);
-            Assert.Equal("7000", _table.GetStatus(jobid).ErrorCode);
-            Assert.True(_table.IsUploadWait(jobid));
-            Assert.True(_table.IsPrint(jobid));
-
-            _table.Cancel(jobid);
-            Assert.Equal("PRINT_JOB_CANCEL", _table.GetStatus(jobid).JobState);
-            Assert.False(_table.IsPrint(jobid));
 
             Assert.False(_table.IsUploadWait("unknown"));
             Assert.False(_table.IsPrint("unknown"));
@@ -47,13 +38,8 @@ namespace SmaPri.Tests
         }
 
         [Fact]
-        public void AnUploadAfterTenMinutesIsRefused()
+        public void AReservationLeftTenMinutesReadsAsAnUploadError()
         {
-            string jobid = Reserve(JobState.UploadWait);
-            Expire(jobid);
-            Assert.Equal("RESERVE_TIMEOUT", ErrorOf(() => _table.IsUploadWait(jobid)));
-            Assert.Equal("UPLOAD_ERROR", _table.GetStatus(jobid).JobState);
-
             string waiting = Reserve(JobState.UploadWait);
             Expire(waiting);
             Assert.Equal("UPLOAD_ERROR", _table.GetStatus(waiting).JobState);

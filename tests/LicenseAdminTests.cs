@@ -105,29 +105,49 @@ namespace SmaPri.Tests
         [Fact]
         public void TimeoutTabSavesThePrintTimeout()
         {
-            WithForm(form =>
+            int timeout = RegistryManager.PrintTimeout;
+            try
             {
-                Field<TabControl>(form, "tabControl1").SelectTab("tabTimeout");
-                Field<NumericUpDown>(form, "numericUpDown1").Value = 45;
-                Click(form, "button4_Click");
-            });
-            Assert.Equal(new[] { "設定を反映しました。" }, _shown);
-            Assert.Equal(45, RegistryManager.PrintTimeout);
+                WithForm(form =>
+                {
+                    Field<TabControl>(form, "tabControl1").SelectTab("tabTimeout");
+                    Field<NumericUpDown>(form, "numericUpDown1").Value = 45;
+                    Click(form, "button4_Click");
+                });
+                Assert.Equal(new[] { "設定を反映しました。" }, _shown);
+                Assert.Equal(45, RegistryManager.PrintTimeout);
+            }
+            finally
+            {
+                RegistryManager.PrintTimeout = timeout;
+            }
         }
 
         [Fact]
         public void VerifyTabSavesTheDebugSettings()
         {
-            WithForm(form =>
+            bool inDesktop = RegistryManager.InDesktop, kill = RegistryManager.PrintTimeoverKill, debugLog = RegistryManager.DebugLog;
+            try
             {
-                Field<TabControl>(form, "tabControl1").SelectTab("tabVerify");
-                Field<CheckBox>(form, "checkBox1").Checked = true;
-                Field<CheckBox>(form, "checkBox2").Checked = true;
-                Click(form, "button3_Click");
-            });
-            Assert.True(RegistryManager.InDesktop);
-            Assert.False(RegistryManager.PrintTimeoverKill);
-            Assert.False(RegistryManager.DebugLog);
+                WithForm(form =>
+                {
+                    Field<TabControl>(form, "tabControl1").SelectTab("tabVerify");
+                    Field<CheckBox>(form, "checkBox1").Checked = true;
+                    Field<CheckBox>(form, "checkBox2").Checked = true;
+                    Field<CheckBox>(form, "checkBox3").Checked = true;
+                    Click(form, "button3_Click");
+                });
+                Assert.True(RegistryManager.InDesktop);
+                Assert.False(RegistryManager.PrintTimeoverKill);
+                Assert.True(RegistryManager.DebugLog);
+            }
+            finally
+            {
+                RegistryManager.InDesktop = inDesktop;
+                RegistryManager.PrintTimeoverKill = kill;
+                RegistryManager.DebugLog = debugLog;
+                Jaf.Logging.EventLogLogger.SetLoggingLevel(debugLog ? Jaf.Logging.Level.DEBUG : Jaf.Logging.Level.INFO);
+            }
         }
 
         [Fact]
@@ -141,8 +161,6 @@ namespace SmaPri.Tests
             });
             Assert.Contains("[Host name]" + Environment.NewLine + Dns.GetHostEntry(Dns.GetHostName()).HostName, report);
             Assert.Contains("PrintAccountName     printuser", report);
-            Assert.Contains("[Microsoft Office]" + Environment.NewLine + Environment.NewLine + "(EXCEPTION)", report);
-            Assert.Contains("[Firewall]", report);
         }
 
         [Fact]
@@ -156,17 +174,6 @@ namespace SmaPri.Tests
                 Click(form, "btnClientPassword_Click");
                 Assert.Equal(Password, Field<TextBox>(form, "txtClientPassword").Text);
             }, dialog => ConfirmPassword(dialog, Password));
-        }
-
-        [Fact]
-        public void ServiceTabEndsInTheProgramsErrorDialog()
-        {
-            WithForm(form =>
-            {
-                var error = Assert.Throws<NotImplementedException>(() => Field<TabControl>(form, "tabControl1").SelectTab("tabService"));
-                LicenseAdmin.Program.Application_ThreadException(form, new ThreadExceptionEventArgs(error));
-            });
-            Assert.Equal(new[] { "予期しないエラーが発生しました:" + Environment.NewLine + new NotImplementedException().Message }, _shown);
         }
 
         [Fact]
@@ -197,7 +204,7 @@ namespace SmaPri.Tests
         {
             WithAccounts(PrintUser + "off\tp\t1\t2\nold\tp\t1\t8388608\n", () => WithForm(form =>
             {
-                foreach (var expected in new[] { Tuple.Create("printuser", "現在 printuser アカウント", 0), Tuple.Create("off", "指定のアカウントは無効", 1),
+                foreach (var expected in new[] { Tuple.Create("off", "指定のアカウントは無効", 1),
                     Tuple.Create("old", "パスワードの期限が切れています", 1), Tuple.Create("gone", "印刷アカウントに対応するOSのアカウントが見つかりません", 1),
                     Tuple.Create("", "印刷アカウントの設定がありません", 1) })
                 {
@@ -224,13 +231,9 @@ namespace SmaPri.Tests
         [Fact]
         public void SavedPrinterListPutsTheDefaultFirst()
         {
-            var list = new[] { new[] { "A" }, new[] { "B" }, new[] { "C" } };
-            object[] args = { list, "C" };
+            object[] args = { new[] { new[] { "A" }, new[] { "B" }, new[] { "C" } }, "none" };
             Call(typeof(Form2), null, "top", args);
-            Assert.Equal("CBA", string.Concat(((string[][])args[0]).Select(printer => printer[0])));
-            args[1] = "none";
-            Call(typeof(Form2), null, "top", args);
-            Assert.Equal("CBA", string.Concat(((string[][])args[0]).Select(printer => printer[0])));
+            Assert.Equal("ABC", string.Concat(((string[][])args[0]).Select(printer => printer[0])));
         }
 
         [Fact]

@@ -22,6 +22,11 @@ namespace SmaPri.Tests
             return Directory.Exists(Spool(printer)) ? Directory.GetDirectories(Spool(printer)) : new string[0];
         }
 
+        private static string UploadFolder(string jobid)
+        {
+            return Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(typeof(HostTest).Assembly.Location)), "tmp", jobid);
+        }
+
         private static HttpResponseMessage Upload(string jobid, string action, string filename, string text)
         {
             var form = new MultipartFormDataContent();
@@ -61,7 +66,7 @@ namespace SmaPri.Tests
             string ticket = File.ReadAllText(Path.Combine(job, "ticket.xml"));
             Assert.Contains("psk:Landscape", ticket);
             Assert.Contains(">2</psf:Value>", ticket);
-            Assert.False(Directory.Exists(Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(typeof(HostTest).Assembly.Location)), "tmp", jobid)));
+            Assert.False(Directory.Exists(UploadFolder(jobid)));
         }
 
         [Fact]
@@ -104,6 +109,7 @@ namespace SmaPri.Tests
             Process("chmod", "755 " + application);
             File.WriteAllText(Path.Combine(hanging, "associations"), ".doc\t" + application + "\n");
             File.Copy(Path.Combine(tables, "accounts"), Path.Combine(hanging, "accounts"));
+            int timeout = RegistryManager.PrintTimeout;
             try
             {
                 Environment.SetEnvironmentVariable("WIN32_TABLES", hanging);
@@ -118,14 +124,19 @@ namespace SmaPri.Tests
                 Assert.Equal(HttpStatusCode.OK, Send(HttpMethod.Post, "print/jobs/" + cancelled + "?action=cancel", Password).StatusCode);
 
                 Assert.Equal("{\"error_code\":\"8020\",\"job_state\":\"PRINT_JOB_ERROR\"}", StateAfterPrinting(slow));
-                Thread.Sleep(500);
+                // The worker deletes a job's upload once it has skipped or printed it.
+                for (int i = 0; i < 300 && Directory.Exists(UploadFolder(cancelled)); i++)
+                {
+                    Thread.Sleep(100);
+                }
+                Assert.False(Directory.Exists(UploadFolder(cancelled)));
                 Assert.Equal("{\"error_code\":\"7500\",\"job_state\":\"PRINT_JOB_CANCEL\"}", Body(Send(HttpMethod.Get, "print/jobs/" + cancelled)));
                 Assert.Equal(before, SpooledJobs("Plain_Printer").Length);
             }
             finally
             {
                 Environment.SetEnvironmentVariable("WIN32_TABLES", tables);
-                RegistryManager.PrintTimeout = 30;
+                RegistryManager.PrintTimeout = timeout;
                 FlushSettings();
             }
         }

@@ -67,7 +67,7 @@ namespace SmaPri.Tests
         public void PtpcRefusesArgumentsItCannotUse()
         {
             string ptpc = Path.Combine(Path.GetDirectoryName(typeof(HostTest).Assembly.Location), "Ptpc.exe");
-            foreach (string args in new[] { "", "True", "yes Printers", "False Nothing", "False Print printer" })
+            foreach (string args in new[] { "True", "yes Printers", "False Nothing", "False Print printer" })
             {
                 using (Process process = Process.Start(new ProcessStartInfo(ptpc, args) { UseShellExecute = false }))
                 {

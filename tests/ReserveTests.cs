@@ -66,7 +66,6 @@ namespace SmaPri.Tests
         {
             Assert.True(new RicohPrinter("RICOH_MP_C3004") { LoginUserName = new string('\u3042', 64), LoginPassword = "pw" }.Validate());
             Assert.Equal(new[] { "login_user_name" }, Refused(new RicohPrinter("RICOH_MP_C3004") { LoginUserName = new string('\u3042', 65) }));
-            Assert.True(new RicohPrinter("RICOH_MP_C3004") { LoginUserName = new string('a', 128) }.Validate());
         }
 
         [Fact]

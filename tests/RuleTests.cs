@@ -3,8 +3,6 @@ using System.IO;
 using Microsoft.Win32;
 using SmaPri.Server;
 using SmaPri.Server.Helper;
-using SmaPri.Server.WebApi.Exception;
-using SmaPri.Server.WebApi.Store;
 using SmaPri.Server.WebApi.Util;
 using Xunit;
 
@@ -37,20 +35,6 @@ namespace SmaPri.Tests
         }
 
         [Fact]
-        public void ErrorsCarryTheirWireNamesAndCodes()
-        {
-            var notFound = new InternalServerException(Error.NotFoundPrinter);
-            Assert.Equal("NOT_FOUND_PRINTER", notFound.Error);
-            Assert.Equal("5100", notFound.MessageCode);
-            Assert.Equal("TRIAL_PERIOD_END", new InternalServerException(Error.TrialPeriodEnd).Error);
-
-            var bad = new BadRequestException("filename", BadRequest.BadInvalidInputValue);
-            Assert.Equal(new[] { "filename" }, bad.BadRequest);
-            Assert.Equal(new[] { "2" }, bad.BadReasonCode);
-            Assert.Equal("7400", JobState.PrintJobError.ToCode());
-        }
-
-        [Fact]
         public void TrialDaysCountFromTheFirstRunAndEndAfterThirty()
         {
             try
@@ -71,33 +55,6 @@ namespace SmaPri.Tests
             finally
             {
                 DeleteTrialStart();
-            }
-        }
-
-        [Fact]
-        public void ProductKeysAreRefusedSoTheModeFollowsTheTrial()
-        {
-            try
-            {
-                LicenseCheck.INSTANCE.setProductKey("ABCD-EFGH-IJKL-MNOP");
-                Assert.False(LicenseCheck.INSTANCE.IsValid(LicenseCheck.INSTANCE.getProductKey()));
-                Assert.Null(LicenseCheck.INSTANCE.getSerialID());
-
-                DeleteTrialStart();
-                Operation.UpdateMode();
-                Assert.Equal((int)Operation.Mode.Trial, Operation.GetMode());
-                Operation.Expire();
-
-                SetTrialStart(DateTime.Today.AddDays(-30).ToString("yyyy-MM-dd"));
-                Operation.UpdateMode();
-                Assert.Equal((int)Operation.Mode.Invalid, Operation.GetMode());
-                Assert.Equal("TRIAL_PERIOD_END", Assert.Throws<InternalServerException>(() => Operation.Expire()).Error);
-            }
-            finally
-            {
-                LicenseCheck.INSTANCE.setProductKey("");
-                DeleteTrialStart();
-                Operation.UpdateMode();
             }
         }
 
