@@ -28,19 +28,17 @@ namespace HttpServer
     }
 
     /// <summary>
-    /// A named value and the values under it; a missing name gives an input whose Value is null.
+    /// A value and the values under it by name; a missing name gives an input whose Value is null.
     /// </summary>
     public class HttpInput
     {
         private readonly Dictionary<string, HttpInput> _items = new Dictionary<string, HttpInput>(StringComparer.OrdinalIgnoreCase);
 
-        public HttpInput(string name, string value)
+        public HttpInput(string value)
         {
-            Name = name;
             Value = value;
         }
 
-        public string Name { get; private set; }
         public string Value { get; private set; }
 
         public HttpInput this[string name]
@@ -48,19 +46,19 @@ namespace HttpServer
             get
             {
                 HttpInput input;
-                return _items.TryGetValue(name, out input) ? input : new HttpInput(name, null);
+                return _items.TryGetValue(name, out input) ? input : new HttpInput(null);
             }
         }
 
         public void Add(string name, string value)
         {
-            _items[name] = new HttpInput(name, value);
+            _items[name] = new HttpInput(value);
         }
     }
 
     public class HttpForm : HttpInput
     {
-        public HttpForm() : base("form", null)
+        public HttpForm() : base(null)
         {
         }
     }

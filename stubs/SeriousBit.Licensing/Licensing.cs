@@ -8,8 +8,6 @@ namespace SeriousBit.Licensing
     [Flags]
     public enum MachineInfo
     {
-        Processor = 1,
-        OperatingSystem = 2,
         MachineName = 4,
     }
 
@@ -23,8 +21,6 @@ namespace SeriousBit.Licensing
             var source = new StringBuilder();
             foreach (MachineInfo info in machineInfos)
             {
-                if ((info & MachineInfo.Processor) != 0) source.Append(Environment.ProcessorCount).Append(Environment.Is64BitOperatingSystem);
-                if ((info & MachineInfo.OperatingSystem) != 0) source.Append(Environment.OSVersion.VersionString);
                 if ((info & MachineInfo.MachineName) != 0) source.Append(Environment.MachineName);
             }
             // FNV-1a, so the id does not change between runs as string.GetHashCode may.

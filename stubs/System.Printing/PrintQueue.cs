@@ -12,19 +12,11 @@ using Microsoft.Win32;
 
 namespace System.Printing
 {
-    public class PrintServer : IDisposable
+    public class PrintServer
     {
         public PrintQueue GetPrintQueue(string printQueueName)
         {
             return new PrintQueue(this, printQueueName);
-        }
-
-        public virtual void Commit()
-        {
-        }
-
-        public void Dispose()
-        {
         }
     }
 
@@ -53,7 +45,7 @@ namespace System.Printing
             }
         }
 
-        public override void Commit()
+        public void Commit()
         {
             if (_defaultPrintQueue != null)
             {
@@ -84,14 +76,6 @@ namespace System.Printing
 
     public class PrintSystemJobInfo
     {
-        internal PrintSystemJobInfo(int jobIdentifier, string name)
-        {
-            JobIdentifier = jobIdentifier;
-            Name = name;
-        }
-
-        public int JobIdentifier { get; private set; }
-        public string Name { get; private set; }
     }
 
     public class PrintQueueException : Exception
@@ -125,7 +109,7 @@ namespace System.Printing
         /// <summary>
         /// The folder of printer files: printers/ beside this assembly.
         /// </summary>
-        public static string PrintersFolder
+        private static string PrintersFolder
         {
             get { return Path.Combine(Path.GetDirectoryName(typeof(PrintQueue).Assembly.Location), "printers"); }
         }
@@ -222,7 +206,6 @@ namespace System.Printing
                     }
                 }
             }
-            bool changed = false;
             foreach (XmlElement element in root.ChildNodes.OfType<XmlElement>().ToList())
             {
                 if (element.LocalName == "ParameterInit")
@@ -232,12 +215,10 @@ namespace System.Printing
                     if (supports == null || value == null)
                     {
                         root.RemoveChild(element);
-                        changed = true;
                     }
                     else if (int.Parse(value.InnerText) > int.Parse(supports.GetAttribute("max")))
                     {
                         value.InnerText = supports.GetAttribute("max");
-                        changed = true;
                     }
                 }
                 else if (element.LocalName == "Feature" && !IsSupported(element))
@@ -251,10 +232,9 @@ namespace System.Printing
                     {
                         root.RemoveChild(element);
                     }
-                    changed = true;
                 }
             }
-            return new ValidationResult(new PrintTicket(merged), changed ? ConflictStatus.ConflictResolved : ConflictStatus.NoConflict);
+            return new ValidationResult(new PrintTicket(merged));
         }
 
         /// <summary>
@@ -268,7 +248,7 @@ namespace System.Printing
             string folder = Directory.CreateDirectory(Path.Combine(spool, job.ToString())).FullName;
             File.Copy(documentPath, Path.Combine(folder, Path.GetFileName(documentPath)));
             printTicket.Document.Save(Path.Combine(folder, "ticket.xml"));
-            return new PrintSystemJobInfo(job, jobName);
+            return new PrintSystemJobInfo();
         }
 
         public void Dispose()

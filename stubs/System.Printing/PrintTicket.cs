@@ -7,9 +7,9 @@ using System.Xml;
 
 namespace System.Printing
 {
-    public enum PageOrientation { Unknown, Landscape, Portrait, ReverseLandscape, ReversePortrait }
+    public enum PageOrientation { Unknown, Landscape, Portrait }
 
-    public enum OutputColor { Unknown, Color, Grayscale, Monochrome }
+    public enum OutputColor { Unknown, Color, Monochrome }
 
     public enum PageMediaSizeName
     {
@@ -163,18 +163,14 @@ namespace System.Printing
         public ReadOnlyCollection<OutputColor> OutputColorCapability { get; private set; }
     }
 
-    public enum ConflictStatus { NoConflict, ConflictResolved }
-
     public sealed class ValidationResult
     {
-        internal ValidationResult(PrintTicket validated, ConflictStatus status)
+        internal ValidationResult(PrintTicket validated)
         {
             ValidatedPrintTicket = validated;
-            ConflictStatus = status;
         }
 
         public PrintTicket ValidatedPrintTicket { get; private set; }
-        public ConflictStatus ConflictStatus { get; private set; }
     }
 
     /// <summary>

@@ -10,14 +10,12 @@ namespace HttpServer.FormDecoders
     public class MultipartDecoder
     {
         private readonly string _savePath;
-        private readonly bool _convertToRelativePath;
 
         /// <param name="savePath">folder that uploaded files are saved in</param>
-        /// <param name="convertToRelativePath">a file field's value is the file name alone instead of its full path</param>
+        /// <param name="convertToRelativePath">false: a file field's value is the saved file's full path</param>
         public MultipartDecoder(string savePath, bool convertToRelativePath)
         {
             _savePath = savePath;
-            _convertToRelativePath = convertToRelativePath;
         }
 
         public HttpForm Decode(Stream stream, string contentType, Encoding encoding)
@@ -57,7 +55,7 @@ namespace HttpServer.FormDecoders
                     {
                         output.Write(bytes, contentStart, contentLength);
                     }
-                    form.Add(name.Groups[1].Value, _convertToRelativePath ? Path.GetFileName(file) : file);
+                    form.Add(name.Groups[1].Value, file);
                 }
                 else
                 {

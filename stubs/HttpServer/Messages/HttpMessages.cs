@@ -44,7 +44,7 @@ namespace HttpServer.Messages
                 }
             }
             request.Uri = new Uri(new Uri("http://" + (request.Headers["Host"] ?? "localhost")), parts[1]);
-            request.QueryString = new HttpInput("query", null);
+            request.QueryString = new HttpInput(null);
             NameValueCollection query = HttpUtility.ParseQueryString(request.Uri.Query, Encoding.UTF8);
             foreach (string name in query.AllKeys)
             {
