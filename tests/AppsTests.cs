@@ -33,23 +33,14 @@ namespace SmaPri.Tests
         [Fact]
         public void AnApplicationTakenAwayTakesItsTypeOut()
         {
-            string tables = Environment.GetEnvironmentVariable("WIN32_TABLES");
-            string withoutWord = Path.Combine(Root, "tables-without-word");
-            Directory.CreateDirectory(withoutWord);
-            File.WriteAllLines(Path.Combine(withoutWord, "associations"),
-                File.ReadAllLines(Path.Combine(tables, "associations")).Where(line => !line.StartsWith(".doc")));
-            File.Copy(Path.Combine(tables, "accounts"), Path.Combine(withoutWord, "accounts"));
-            try
+            string associations = string.Join("\n", File.ReadAllLines(Path.Combine(Environment.GetEnvironmentVariable("WIN32_TABLES"), "associations"))
+                .Where(line => !line.StartsWith(".doc")));
+            WithTables("associations", associations, () =>
             {
-                Environment.SetEnvironmentVariable("WIN32_TABLES", withoutWord);
                 string body = Body(Send(HttpMethod.Get, "apps", Password));
                 Assert.DoesNotContain("ms-word", body);
                 Assert.Contains("text/plain", body);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("WIN32_TABLES", tables);
-            }
+            });
         }
 
         [Fact]
@@ -57,25 +48,22 @@ namespace SmaPri.Tests
         {
             string empty = Path.Combine(Root, "empty-windows");
             Directory.CreateDirectory(empty);
-            string tables = Environment.GetEnvironmentVariable("WIN32_TABLES");
             string systemRoot = Environment.GetEnvironmentVariable("SystemRoot");
             string programs = Environment.GetEnvironmentVariable("programfiles");
-            string emptyTables = Path.Combine(empty, "tables");
-            Directory.CreateDirectory(emptyTables);
-            File.Copy(Path.Combine(tables, "accounts"), Path.Combine(emptyTables, "accounts"));
             try
             {
-                Environment.SetEnvironmentVariable("WIN32_TABLES", emptyTables);
                 Environment.SetEnvironmentVariable("SystemRoot", empty);
                 Environment.SetEnvironmentVariable("programfiles", empty);
                 Directory.Move(PdfViewerFolder, PdfViewerFolder + ".gone");
-                HttpResponseMessage response = Send(HttpMethod.Get, "apps", Password);
-                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
-                Assert.Equal("{\"error\":\"NOT_FOUND_APPLICATION\",\"message\":\"5000\"}", Body(response));
+                WithTables("associations", "", () =>
+                {
+                    HttpResponseMessage response = Send(HttpMethod.Get, "apps", Password);
+                    Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+                    Assert.Equal("{\"error\":\"NOT_FOUND_APPLICATION\",\"message\":\"5000\"}", Body(response));
+                });
             }
             finally
             {
-                Environment.SetEnvironmentVariable("WIN32_TABLES", tables);
                 Environment.SetEnvironmentVariable("SystemRoot", systemRoot);
                 Environment.SetEnvironmentVariable("programfiles", programs);
                 Directory.Move(PdfViewerFolder + ".gone", PdfViewerFolder);

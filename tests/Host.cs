@@ -82,6 +82,27 @@ namespace SmaPri.Tests
             }
         }
 
+        /// <summary>
+        /// Runs the steps with the stand-in DLLs reading tables of the test's own: the host's
+        /// accounts, and the given file with the given text.
+        /// </summary>
+        protected static void WithTables(string file, string text, Action steps)
+        {
+            string tables = Environment.GetEnvironmentVariable("WIN32_TABLES");
+            string own = Directory.CreateDirectory(Path.Combine(Root, "tables-" + Guid.NewGuid().ToString("N"))).FullName;
+            File.Copy(Path.Combine(tables, "accounts"), Path.Combine(own, "accounts"));
+            File.WriteAllText(Path.Combine(own, file), text);
+            try
+            {
+                Environment.SetEnvironmentVariable("WIN32_TABLES", own);
+                steps();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WIN32_TABLES", tables);
+            }
+        }
+
         protected static HttpResponseMessage Send(HttpMethod method, string path, string password = null, HttpContent content = null)
         {
             lock (Root)

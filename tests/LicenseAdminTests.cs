@@ -41,7 +41,7 @@ namespace SmaPri.Tests
         [Fact]
         public void AccountTabShowsTheAccountAndSetsANewOne()
         {
-            WithAccounts(PrintUser, () => WithForm(form =>
+            WithTables("accounts", PrintUser, () => WithForm(form =>
             {
                 Field<TabControl>(form, "tabControl1").SelectTab("tabAccount");
                 Assert.Equal("現在 printuser アカウントを使用して印刷します", Field<Label>(form, "label2").Text);
@@ -57,7 +57,7 @@ namespace SmaPri.Tests
         [Fact]
         public void AdduserMakesTheMachineNamedAccountAndSelectuserOpensTheAccountTab()
         {
-            WithAccounts(PrintUser, () =>
+            WithTables("accounts", PrintUser, () =>
             {
                 WithForm(form =>
                 {
@@ -202,7 +202,7 @@ namespace SmaPri.Tests
         [Fact]
         public void AccountStateGivesTheMessageAndIcon()
         {
-            WithAccounts(PrintUser + "off\tp\t1\t2\nold\tp\t1\t8388608\n", () => WithForm(form =>
+            WithTables("accounts", PrintUser + "off\tp\t1\t2\nold\tp\t1\t8388608\n", () => WithForm(form =>
             {
                 foreach (var expected in new[] { Tuple.Create("off", "指定のアカウントは無効", 1),
                     Tuple.Create("old", "パスワードの期限が切れています", 1), Tuple.Create("gone", "印刷アカウントに対応するOSのアカウントが見つかりません", 1),
@@ -346,26 +346,6 @@ namespace SmaPri.Tests
         {
             Field<TextBox>(dialog, "txtPassword").Text = password;
             Field<Button>(dialog, "btnOk").PerformClick();
-        }
-
-        /// <summary>
-        /// Gives the stand-in DLLs an accounts table of the test's own while the steps run.
-        /// </summary>
-        private static void WithAccounts(string accounts, Action steps)
-        {
-            string tables = Environment.GetEnvironmentVariable("WIN32_TABLES");
-            string own = Path.Combine(Root, "tables-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(own);
-            File.WriteAllText(Path.Combine(own, "accounts"), accounts);
-            try
-            {
-                Environment.SetEnvironmentVariable("WIN32_TABLES", own);
-                steps();
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("WIN32_TABLES", tables);
-            }
         }
 
         /// <summary>

@@ -101,41 +101,37 @@ namespace SmaPri.Tests
         [Fact]
         public void AnApplicationPastThePrintTimeoutFailsTheJobAndACancelledJobIsSkipped()
         {
-            string tables = Environment.GetEnvironmentVariable("WIN32_TABLES");
-            string hanging = Path.Combine(Root, "tables-hanging");
-            Directory.CreateDirectory(hanging);
-            string application = Path.Combine(hanging, "WINWORD.EXE");
+            string application = Path.Combine(Root, "WINWORD.EXE");
             File.WriteAllText(application, "#!/bin/sh\nexec sleep 60\n");
             Process("chmod", "755 " + application);
-            File.WriteAllText(Path.Combine(hanging, "associations"), ".doc\t" + application + "\n");
-            File.Copy(Path.Combine(tables, "accounts"), Path.Combine(hanging, "accounts"));
             int timeout = RegistryManager.PrintTimeout;
             try
             {
-                Environment.SetEnvironmentVariable("WIN32_TABLES", hanging);
                 RegistryManager.PrintTimeout = 2;
                 FlushSettings();
-                int before = SpooledJobs("Plain_Printer").Length;
-
-                string slow = JobidOf(Reserve("Plain_Printer", "a.doc", "{}"));
-                string cancelled = JobidOf(Reserve("Plain_Printer", "a.txt", "{}"));
-                Assert.Equal(HttpStatusCode.OK, Upload(slow, "put", "a.doc", "doc").StatusCode);
-                Assert.Equal(HttpStatusCode.OK, Upload(cancelled, "put", "a.txt", "txt").StatusCode);
-                Assert.Equal(HttpStatusCode.OK, Send(HttpMethod.Post, "print/jobs/" + cancelled + "?action=cancel", Password).StatusCode);
-
-                Assert.Equal("{\"error_code\":\"8020\",\"job_state\":\"PRINT_JOB_ERROR\"}", StateAfterPrinting(slow));
-                // The worker deletes a job's upload once it has skipped or printed it.
-                for (int i = 0; i < 300 && Directory.Exists(UploadFolder(cancelled)); i++)
+                WithTables("associations", ".doc\t" + application + "\n", () =>
                 {
-                    Thread.Sleep(100);
-                }
-                Assert.False(Directory.Exists(UploadFolder(cancelled)));
-                Assert.Equal("{\"error_code\":\"7500\",\"job_state\":\"PRINT_JOB_CANCEL\"}", Body(Send(HttpMethod.Get, "print/jobs/" + cancelled)));
-                Assert.Equal(before, SpooledJobs("Plain_Printer").Length);
+                    int before = SpooledJobs("Plain_Printer").Length;
+
+                    string slow = JobidOf(Reserve("Plain_Printer", "a.doc", "{}"));
+                    string cancelled = JobidOf(Reserve("Plain_Printer", "a.txt", "{}"));
+                    Assert.Equal(HttpStatusCode.OK, Upload(slow, "put", "a.doc", "doc").StatusCode);
+                    Assert.Equal(HttpStatusCode.OK, Upload(cancelled, "put", "a.txt", "txt").StatusCode);
+                    Assert.Equal(HttpStatusCode.OK, Send(HttpMethod.Post, "print/jobs/" + cancelled + "?action=cancel", Password).StatusCode);
+
+                    Assert.Equal("{\"error_code\":\"8020\",\"job_state\":\"PRINT_JOB_ERROR\"}", StateAfterPrinting(slow));
+                    // The worker deletes a job's upload once it has skipped or printed it.
+                    for (int i = 0; i < 300 && Directory.Exists(UploadFolder(cancelled)); i++)
+                    {
+                        Thread.Sleep(100);
+                    }
+                    Assert.False(Directory.Exists(UploadFolder(cancelled)));
+                    Assert.Equal("{\"error_code\":\"7500\",\"job_state\":\"PRINT_JOB_CANCEL\"}", Body(Send(HttpMethod.Get, "print/jobs/" + cancelled)));
+                    Assert.Equal(before, SpooledJobs("Plain_Printer").Length);
+                });
             }
             finally
             {
-                Environment.SetEnvironmentVariable("WIN32_TABLES", tables);
                 RegistryManager.PrintTimeout = timeout;
                 FlushSettings();
             }
