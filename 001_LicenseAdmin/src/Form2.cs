@@ -1721,7 +1721,7 @@ namespace LicenseAdmin
 		/// <summary>
 		/// The Windows service that loadService, button5_Click and button6_Click control.
 		/// </summary>
-		private static readonly string SERVICE_NAME = "MelnetraPrintService";
+		internal static readonly string SERVICE_NAME = "MelnetraPrintService";
 
 		private bool _prevAccountWellcomeHide;
 

@@ -32,7 +32,7 @@ namespace LogTool
                 AppInfo appInfo = new AppInfo();
                 return appInfo.GetOfficeVersion() + appInfo.GetSkyPdfVersion() + appInfo.GetNotepad() + appInfo.GetPhotoViewer();
             });
-            Form1.Append(report, "Service", () => systemInfo.ServiceQueryEx("MelnetraPrintService"));
+            Form1.Append(report, "Service", () => systemInfo.ServiceQueryEx(LicenseAdmin.Form2.SERVICE_NAME));
             Form1.Append(report, "Firewall", () => systemInfo.NetshFirewall());
             return report.ToString();
         }
