@@ -109,7 +109,6 @@ int NetUserAdd(const uint16_t *server, uint32_t level, const struct user_info_1 
 {
     struct lookup lookup = { "", "", 0, 0 };
     char password[1024], path[4096];
-    const char *dir = getenv("WIN32_TABLES");
     FILE *file;
     *parm_err = 0;
     if (server && *server)
@@ -124,7 +123,7 @@ int NetUserAdd(const uint16_t *server, uint32_t level, const struct user_info_1 
     if (table_find("accounts", match_name, &lookup))
         return NERR_UserExists;
     table_find("accounts", first_uid, &lookup);
-    snprintf(path, sizeof path, "%s/accounts", dir ? dir : ".");
+    table_path("accounts", path, sizeof path);
     if (!*lookup.uid || !(file = fopen(path, "a")))
         return ERROR_ACCESS_DENIED;
     fprintf(file, "%s\t%s\t%s\t%u\t%u\n", lookup.name, password, lookup.uid, info->flags, info->priv);

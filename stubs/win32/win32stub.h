@@ -9,14 +9,20 @@
 
 #define TABLE_COLUMNS 8
 
+/* The table's file: its name in the WIN32_TABLES folder (the working folder when unset). */
+static void table_path(const char *table, char *path, size_t size)
+{
+    const char *dir = getenv("WIN32_TABLES");
+    snprintf(path, size, "%s/%s", dir ? dir : ".", table);
+}
+
 /* Calls found(columns, count, context) for each line of the table until it returns nonzero;
  * returns that value, or 0 when no line matched or the table is missing. */
 static int table_find(const char *table, int (*found)(char **columns, int count, void *context), void *context)
 {
-    const char *dir = getenv("WIN32_TABLES");
     char path[4096], line[4096];
     int result = 0;
-    snprintf(path, sizeof path, "%s/%s", dir ? dir : ".", table);
+    table_path(table, path, sizeof path);
     FILE *file = fopen(path, "r");
     if (!file)
         return 0;
