@@ -24,23 +24,33 @@ namespace SmaPri
             // The resource name must match the ServiceName registered below, or the controller
             // cannot find the service.
             ServiceController scMmy = new ServiceController(SmaPriLib.Properties.SmaPriResources.ServiceName);
-            scMmy.Start();
-            // Waits at most 10 seconds; if the service is not running by then, WaitForStatus
-            // throws a timeout exception.
-            scMmy.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, 10));
-            scMmy.Close();
+            try
+            {
+                scMmy.Start();
+                // Waits at most 10 seconds; if the service is not running by then, WaitForStatus
+                // throws a timeout exception, and the controller is still closed.
+                scMmy.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, 10));
+            }
+            finally
+            {
+                scMmy.Close();
+            }
         }
 
         private void serviceInstaller1_BeforeInstall(object sender, InstallEventArgs e)
         {
             // stop service nếu nó đang chạy
             ServiceController scMmy = new ServiceController(SmaPriLib.Properties.SmaPriResources.ServiceName);
-            if (scMmy.Status != ServiceControllerStatus.Stopped ||
-                scMmy.Status != ServiceControllerStatus.Stopped)
+            // On a first install the service is not registered yet, and reading its Status would
+            // throw: it is read only for a registered service.
+            if (Array.Exists(ServiceController.GetServices(), service => string.Equals(service.ServiceName,
+                    SmaPriLib.Properties.SmaPriResources.ServiceName, StringComparison.OrdinalIgnoreCase)) &&
+                scMmy.Status != ServiceControllerStatus.Stopped &&
+                scMmy.Status != ServiceControllerStatus.StopPending)
             {
                 scMmy.Stop();
-                scMmy.Close();
             }
+            scMmy.Close();
         }
 
         protected override void Dispose(bool disposing)
