@@ -23,6 +23,9 @@ namespace SmaPri.Server.Authentication
                                                uint dwLogonProvider,
                                                out IntPtr phToken);
 
+        [DllImport("kernel32.dll", SetLastError = true)]
+        protected static extern bool CloseHandle(IntPtr handle);
+
         //アカウントの認証を行います。
         public bool IsLogon(string id, string pass)
         {
@@ -40,6 +43,7 @@ namespace SmaPri.Server.Authentication
 
                 return false;
             }
+            CloseHandle(hToken);
             return true;
         }
 
@@ -61,6 +65,7 @@ namespace SmaPri.Server.Authentication
                 return false;
             }
 
+            CloseHandle(hToken);
             hToken = IntPtr.Zero;
 
             return true;

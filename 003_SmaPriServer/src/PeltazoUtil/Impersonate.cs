@@ -11,9 +11,6 @@ namespace SmaPri.Server.PeltazoUtil
     /// </summary>
     public class Impersonate : AuthManager, IDisposable
     {
-        [DllImport("kernel32.dll", SetLastError = true)]
-        private static extern bool CloseHandle(IntPtr handle);
-
         private IntPtr _token;
         private WindowsImpersonationContext _context;
 
