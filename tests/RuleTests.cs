@@ -30,6 +30,7 @@ namespace SmaPri.Tests
             string cut = _manager.CutFileName(name);
             Assert.EndsWith("x.docx", cut);
             Assert.False(_manager.IsSavePathOverLimit(cut));
+            Assert.False(_manager.IsSavePathOverLimit(_manager.CutFileName(new string('x', 300))));
 
             Assert.Throws<ArgumentOutOfRangeException>(() => _manager.CutFileName("x." + new string('e', 300)));
         }

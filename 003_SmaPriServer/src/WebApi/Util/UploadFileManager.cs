@@ -83,12 +83,11 @@ namespace SmaPri.Server.WebApi.Util
 
             if (tempstr.Length > this.MAX_PATH)
             {
-                // This needs a dot in the name: with none, LastIndexOf returns -1 and Substring
-                // throws.
-                string extStr = tempstr.Substring(tempstr.LastIndexOf("."));
+                // The extension comes from the file name alone; a name with no dot has none.
+                string extStr = filename.Contains(".") ? filename.Substring(filename.LastIndexOf(".")) : string.Empty;
                 string cutSavePath = tempstr.Substring(0, tempstr.LastIndexOf(@"\"));
                 // The file name without its extension, taken from after the last backslash.
-                string inputFileName = tempstr.Substring(cutSavePath.Length + 1, tempstr.Length - cutSavePath.Length - extStr.Length);
+                string inputFileName = tempstr.Substring(cutSavePath.Length + 1, tempstr.Length - cutSavePath.Length - 1 - extStr.Length);
                 // Cuts one character beyond the limit, so the shortened path ends up at most 254
                 // long. For example, a path of 260 gives a cut length of 6.
                 int cutLength = tempstr.Length - this.MAX_PATH + 1;
@@ -230,8 +229,9 @@ namespace SmaPri.Server.WebApi.Util
             {
                 System.Security.Principal.NTAccount ntAccount = accessRule.IdentityReference as System.Security.Principal.NTAccount;
                 // Account names are compared as English strings, so this depends on the OS display
-                // names.
-                if (ntAccount.Value == "APPLICATION PACKAGE AUTHORITY\\ALL APPLICATION PACKAGES")
+                // names. A SID with no name, such as a deleted account's, has no NTAccount and is
+                // purged as well.
+                if (ntAccount == null || ntAccount.Value == "APPLICATION PACKAGE AUTHORITY\\ALL APPLICATION PACKAGES")
                 {
                     fileSecurity.PurgeAccessRules(accessRule.IdentityReference);
                 }
