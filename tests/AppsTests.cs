@@ -44,7 +44,7 @@ namespace SmaPri.Tests
         }
 
         [Fact]
-        public void NoApplicationAtAllIsAnError()
+        public void NoApplicationAtAllIsAnErrorAndNotepadAloneGivesText()
         {
             string empty = Path.Combine(Root, "empty-windows");
             Directory.CreateDirectory(empty);
@@ -60,6 +60,9 @@ namespace SmaPri.Tests
                     HttpResponseMessage response = Send(HttpMethod.Get, "apps", Password);
                     Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
                     Assert.Equal("{\"error\":\"NOT_FOUND_APPLICATION\",\"message\":\"5000\"}", Body(response));
+
+                    File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(empty, "system32")).FullName, "notepad.exe"), "");
+                    Assert.Equal("{\"apps\":[{\"content_type\":\"text/plain\",\"extensions\":[\".txt\"]}]}", Body(Send(HttpMethod.Get, "apps", Password)));
                 });
             }
             finally

@@ -276,7 +276,7 @@ namespace SmaPri.Server.WebApi.Util
             var info = Environment.OSVersion;
             // Vista以降
             if (info.Version.Major >= 6) {
-                path = Environment.ExpandEnvironmentVariables("%SystemRoot%\\system32\\write.exe");
+                path = Environment.ExpandEnvironmentVariables("%SystemRoot%\\system32\\notepad.exe");
             } else if (info.Version.Major >= 5 && info.Version.Minor >= 1) {
                 // Win-XP以降
                 path = Environment.ExpandEnvironmentVariables("%SystemRoot%\\system32\\notepad.exe");
