@@ -67,7 +67,9 @@ namespace SmaPri.Tests
             }
             try
             {
+                int count = Jobs.Count;
                 Assert.Equal("PRINT_JOBID_OVER_LIMIT", ErrorOf(() => _table.Add(new PrintReserveStore())));
+                Assert.Equal(count, Jobs.Count);
 
                 _table.UpdateStatus(ids[0], JobState.PrintJobOk);
                 ids.Add(Reserve(JobState.UploadWait));

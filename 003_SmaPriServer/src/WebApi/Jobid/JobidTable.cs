@@ -85,9 +85,6 @@ namespace SmaPri.Server.WebApi.Jobid
                 value.fromIP = obj.fromIP;
 
                 jobid = CreateJobid();
-                // The new id is inserted before the old slot is checked. If the over-limit
-                // exception below is thrown, the new entry stays in _hash without a ring slot.
-                _hash.Add(jobid, value);
 
                 // A non-null slot means the ring has wrapped, and the job it names is the oldest
                 // tracked one.
@@ -111,6 +108,9 @@ namespace SmaPri.Server.WebApi.Jobid
                     }
                 }
 
+                // The new id is inserted only once its ring slot is free, so an over-limit
+                // exception above leaves no entry without a slot.
+                _hash.Add(jobid, value);
                 jobRotateTable[jobRotateIndex] = jobid;
                 // Wrap the index back to 0 after slot 199.
                 if (++jobRotateIndex == jobRotateTable.Length)
