@@ -82,6 +82,8 @@ namespace SmaPri.Server.Authentication
                 throw new ArgumentNullException(SmaPriResources.ErrorRequestAuthenticationHeader);
 
             //Basic の部分は無視する
+            if (!base64cred.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
+                return false;
             base64cred = base64cred.Remove(0, 6);
 
             //base64から認証情報を取得

@@ -222,9 +222,9 @@ namespace SmaPri.Server.WebApi
         /// <returns>true:ジョブURL　false:ジョブURLではない</returns>
         private bool IsPrintJobs(string path)
         {
-            // The pattern is anchored only at the start, so extra text after the 8-4-4-4-12 id
-            // still matches.
-            var match = new System.Text.RegularExpressions.Regex("^print/jobs/\\w{8}-\\w{4}-\\w{4}-\\w{4}-\\w{12}");
+            // The pattern is anchored at both ends, so a path with extra text after the
+            // 8-4-4-4-12 id is no job URL.
+            var match = new System.Text.RegularExpressions.Regex("^print/jobs/\\w{8}-\\w{4}-\\w{4}-\\w{4}-\\w{12}$");
             return match.IsMatch(path);
         }
 
@@ -235,8 +235,8 @@ namespace SmaPri.Server.WebApi
         /// <returns>ジョブID</returns>
         private string GetJobid(string path)
         {
-            // Takes the text after the last slash; for "print/jobs/{id}" that is the id, but a
-            // trailing segment after the id would be returned instead.
+            // Takes the text after the last slash; for "print/jobs/{id}", the only job URL that
+            // IsPrintJobs accepts, that is the id.
             return path.Substring(path.LastIndexOf("/") + 1);
         }
 
