@@ -59,6 +59,10 @@ namespace SmaPri.Tests
             Assert.Equal(new[] { "ric_print_sample", "secret_id" }, Refused(new RicohPrinter("RICOH_MP_C3004") { RicPrintSample = "maybe" }));
             Assert.True(new RicohPrinter("RICOH_MP_C3004") { RicPrintSample = "on", SecretId = "user1" }.Validate());
             Assert.Equal(new[] { "secret_id" }, Refused(new RicohPrinter("RICOH_MP_C3004") { SecretId = "too-long-id" }));
+
+            var first = new RicohPrinter("RICOH_MP_C3004") { SecretId = "user1", SecretPassword = "1234" };
+            Assert.True(new RicohPrinter("RICOH_MP_4055").Validate());
+            Assert.True(first.Validate());
         }
 
         [Fact]

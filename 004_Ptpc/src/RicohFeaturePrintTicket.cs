@@ -147,25 +147,25 @@ namespace Ptpc
         private XmlDocument _xmldoc_pt;
 
         //プリントチケットXML名前空間のプレフィックス
-        private static string _pskPrefix;
+        private string _pskPrefix;
         /// <summary>
-        /// These fields are static and are assigned in the constructor, so building a second ticket
-        /// replaces them for every instance. RemoveFeatures also depends on them, which means a
-        /// ticket must be constructed before it is called.
+        /// These fields belong to each ticket and are assigned in its constructor from its own
+        /// document. RemoveFeatures also depends on them, so it suits a document that declares the
+        /// same prefixes, such as the one the ticket was read from.
         /// </summary>
-        private static string _psfPrefix;
-        private static string _ricohPrefix;
-        private static string _xsiPrefix;
-        private static string _xsdPrefix;
+        private string _psfPrefix;
+        private string _ricohPrefix;
+        private string _xsiPrefix;
+        private string _xsdPrefix;
 
         //Feature要素のnameオプション前半部分
-        private static string _featurePrefix;
+        private string _featurePrefix;
 
         //Property要素のユーザー定義のenum値を持つ子ノードValueのひな形
-        private static XmlElement _defStringValueElement;
+        private XmlElement _defStringValueElement;
 
         //ユーザ認証Option要素のひな形
-        private static XmlElement _psfOptionElement;
+        private XmlElement _psfOptionElement;
 
         //構築に必要な情報
         private string _ricUserID;
@@ -889,10 +889,10 @@ namespace Ptpc
 
         /// <summary>
         /// Each prefix read from the ticket is bound to its namespace URI so that XPath queries
-        /// built with those prefixes resolve. The static prefix fields must already be set, and
-        /// this holds only after a constructor has run.
+        /// built with those prefixes resolve. The prefix fields must already be set, and this
+        /// holds once the constructor has read them.
         /// </summary>
-        private static XmlNamespaceManager CreateNamespaceManager(XmlNameTable nameTable)
+        private XmlNamespaceManager CreateNamespaceManager(XmlNameTable nameTable)
         {
             XmlNamespaceManager nsmgr = new XmlNamespaceManager(nameTable);
             nsmgr.AddNamespace(_pskPrefix, "http://schemas.microsoft.com/windows/2003/08/printing/printschemakeywords");
@@ -1532,10 +1532,10 @@ namespace Ptpc
 
         /// <summary>
         /// This loads a separate document and removes the same top-level features that the
-        /// constructor keeps, while leaving everything else in place. It uses the static prefixes
-        /// from the last constructed ticket, not the prefixes declared in this document.
+        /// constructor keeps, while leaving everything else in place. It uses the prefixes of
+        /// this ticket, not the prefixes declared in that document.
         /// </summary>
-        internal static MemoryStream RemoveFeatures(Stream pt_stream)
+        internal MemoryStream RemoveFeatures(Stream pt_stream)
         {
             XmlDocument xmldoc_pt = new XmlDocument();
             // Whitespace is not preserved here, unlike in the constructor, so this output may

@@ -18,9 +18,9 @@ namespace Ptpc
         {
             var whole = new MemoryStream();
             ptStream.CopyTo(whole);
-            // The Ricoh part is read first: it sets the prefixes that RemoveFeatures uses.
+            // The Ricoh part is read first: its prefixes are the ones RemoveFeatures uses.
             _ricohTicket = new RicohFeaturePrintTicket(new MemoryStream(whole.ToArray()));
-            _printTicket = new PrintTicket(RicohFeaturePrintTicket.RemoveFeatures(new MemoryStream(whole.ToArray())));
+            _printTicket = new PrintTicket(_ricohTicket.RemoveFeatures(new MemoryStream(whole.ToArray())));
         }
 
         /// <summary>
