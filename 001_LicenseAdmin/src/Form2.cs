@@ -125,6 +125,7 @@ namespace LicenseAdmin
 				// account already exists, so it is adopted instead of created.
 				if (Netapi32.NetUserGetInfo(null, text2, 4, out zero) == 0)
 				{
+					Netapi32.NetApiBufferFree(zero);
 					RegistryManager.PrintAccountName = text2;
 					MessageBox.Show("既存の " + text2 + " アカウントを印刷アカウントとして設定しました。", Properties.Resources.APP_NAME, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
@@ -273,6 +274,7 @@ namespace LicenseAdmin
 					{
 						Netapi32.USER_INFO_4 userInfo = default(Netapi32.USER_INFO_4);
 						userInfo = (Netapi32.USER_INFO_4)Marshal.PtrToStructure(zero, typeof(Netapi32.USER_INFO_4));
+						Netapi32.NetApiBufferFree(zero);
 						if (userInfo.password_expired != 0)
 						{
 							text = "パスワードの期限が切れています\nパスワードを再設定する必要があります。";
@@ -404,6 +406,7 @@ namespace LicenseAdmin
 				{
 					Netapi32.USER_INFO_4 userInfo = default(Netapi32.USER_INFO_4);
 					userInfo = (Netapi32.USER_INFO_4)Marshal.PtrToStructure(zero, typeof(Netapi32.USER_INFO_4));
+					Netapi32.NetApiBufferFree(zero);
 					// In level 4 user info, priv 2 marks an administrator account.
 					if (userInfo.priv == 2U)
 					{
@@ -723,7 +726,7 @@ namespace LicenseAdmin
 							flag = true;
 						}
 					}
-					if (this.checkedListBox1.Items.Count != 0 && this.checkedListBox1.Items.Count == array.Length)
+					if (this.checkedListBox1.Items.Count != 0 && this.checkedListBox1.Items.Count == num)
 					{
 						this.chkAllPritner.Checked = true;
 					}

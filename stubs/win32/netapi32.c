@@ -3,7 +3,8 @@
  * its privilege (0 guest, 1 user, 2 administrator), both optional (0 and 1). UF_PASSWORD_EXPIRED
  * in the flags marks an expired password. A new account acts as the Linux user of the table's
  * first account. Strings are UTF-16, as Windows has them. Only the local machine is served: a
- * server name (a domain account) is a network path not found. */
+ * server name (a domain account) is a network path not found. NetApiBufferFree frees what
+ * NetUserGetInfo hands back. */
 #include <stdint.h>
 #include <strings.h>
 #include "win32stub.h"
@@ -102,6 +103,12 @@ int NetUserGetInfo(const uint16_t *server, const uint16_t *user, uint32_t level,
     info->flags = lookup.flags;
     info->password_expired = (lookup.flags & UF_PASSWORD_EXPIRED) != 0;
     *buffer = info;
+    return 0;
+}
+
+int NetApiBufferFree(void *buffer)
+{
+    free(buffer);
     return 0;
 }
 

@@ -74,9 +74,12 @@ namespace LicenseAdmin.LogTool
                 try
                 {
                     // Both streams write into this one builder, so stdout and stderr lines can be
-                    // interleaved. A null e.Data, which marks the end of a stream, adds an empty
-                    // line.
-                    output.AppendLine(e.Data);
+                    // interleaved; their threads take turns on it. A null e.Data, which marks the
+                    // end of a stream, adds an empty line.
+                    lock (output)
+                    {
+                        output.AppendLine(e.Data);
+                    }
                 }
                 catch (Exception ex)
                 {

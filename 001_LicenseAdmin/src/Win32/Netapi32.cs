@@ -66,6 +66,12 @@ namespace Win32
         [DllImport("netapi32.dll", CharSet = CharSet.Unicode)]
         public static extern int NetUserGetInfo(string servername, string username, int level, out IntPtr bufptr);
 
+        /// <summary>
+        /// Frees a buffer that NetUserGetInfo handed back.
+        /// </summary>
+        [DllImport("netapi32.dll")]
+        public static extern int NetApiBufferFree(IntPtr buffer);
+
         [DllImport("netapi32.dll", CharSet = CharSet.Unicode)]
         public static extern int NetUserAdd(string servername, int level, ref USER_INFO_1 buf, out int parm_err);
     }
