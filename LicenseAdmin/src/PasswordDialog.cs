@@ -40,10 +40,10 @@ namespace LicenseAdmin
             userInfo.priv = Netapi32.USER_PRIV_USER;
             userInfo.flags = Netapi32.UF_SCRIPT | Netapi32.UF_DONT_EXPIRE_PASSWD;
             int parmErr;
-            int num = Netapi32.NetUserAdd(null, 1, ref userInfo, out parmErr);
-            if (num != 0)
+            int status = Netapi32.NetUserAdd(null, 1, ref userInfo, out parmErr);
+            if (status != 0)
             {
-                MessageBox.Show("アカウントを作成できませんでした。(エラー " + num + ")", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("アカウントを作成できませんでした。(エラー " + status + ")", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return;
             }
             this.AccountName = userInfo.name;
