@@ -27,10 +27,9 @@ namespace LicenseAdmin.LogTool
         /// </summary>
         public AppInfo()
         {
-            // GetVersion is reached through the AppVersion base type, so the version fields read
-            // later are filled once here, when the object is built.
+            // The version fields read later are filled once here, when the object is built.
             ver = new SmaPri.Server.WebApi.Util.AppVersion2();
-            ((SmaPri.Server.WebApi.Util.AppVersion)ver).GetVersion();
+            ver.GetVersion();
         }
         #region プライベートメソッド
 
@@ -64,16 +63,13 @@ namespace LicenseAdmin.LogTool
         public string GetOfficeVersion()
         {
             StringBuilder bufVersion = new StringBuilder();
-            // The fields are read through the base AppVersion view, the same type whose GetVersion
-            // filled them in the constructor.
-            SmaPri.Server.WebApi.Util.AppVersion baseVer = ver;
 
-            bufVersion.Append(Format("doc", baseVer.Doc.version));
-            bufVersion.Append(Format("docx", baseVer.Docx.version));
-            bufVersion.Append(Format("xls", baseVer.Xls.version));
-            bufVersion.Append(Format("xlsx", baseVer.Xlsx.version));
-            bufVersion.Append(Format("ppt", baseVer.Ppt.version));
-            bufVersion.Append(Format("pptx", baseVer.Pptx.version));
+            bufVersion.Append(Format("doc", ver.Doc.version));
+            bufVersion.Append(Format("docx", ver.Docx.version));
+            bufVersion.Append(Format("xls", ver.Xls.version));
+            bufVersion.Append(Format("xlsx", ver.Xlsx.version));
+            bufVersion.Append(Format("ppt", ver.Ppt.version));
+            bufVersion.Append(Format("pptx", ver.Pptx.version));
 
             return bufVersion.ToString();
         }
