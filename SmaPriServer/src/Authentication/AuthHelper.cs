@@ -113,11 +113,11 @@ namespace SmaPri.Server.Authentication
             }
 
             //IDとパスワードを取得　→　認証
-            string user = authinfo.Substring(index + 1, authinfo.Length - index - 1);
+            string pass = authinfo.Substring(index + 1, authinfo.Length - index - 1);
             if (!string.IsNullOrEmpty(domain))
-                return Login(accountName, domain, user);
+                return Login(accountName, domain, pass);
             else
-                return Login(accountName, user);
+                return Login(accountName, pass);
 
         }
 
