@@ -126,8 +126,8 @@ namespace SmaPri.Server.WebApi
     {
         public PrintJobsCancel(string jobid)
         {
-            SmaPri.Server.WebApi.Jobid.JobidTable obj = new SmaPri.Server.WebApi.Jobid.JobidTable();
-            obj.Cancel(jobid);
+            SmaPri.Server.WebApi.Jobid.JobidTable jobidTable = new SmaPri.Server.WebApi.Jobid.JobidTable();
+            jobidTable.Cancel(jobid);
         }
         public string GetResponseMessage()
         {
