@@ -507,19 +507,19 @@ namespace Ptpc
         /// </summary>
         private PagesPerSheet? GetOptionPagesPerSheet(string value)
         {
-            PagesPerSheet num;
+            PagesPerSheet pagesPerSheet;
             if (1 == int.Parse(value))
-                num = PagesPerSheet.One;
+                pagesPerSheet = PagesPerSheet.One;
             else if (2 == int.Parse(value))
-                num = PagesPerSheet.Two;
+                pagesPerSheet = PagesPerSheet.Two;
             else if (4 == int.Parse(value))
-                num = PagesPerSheet.Four;
+                pagesPerSheet = PagesPerSheet.Four;
             else if (9 == int.Parse(value))
-                num = PagesPerSheet.Nine;
+                pagesPerSheet = PagesPerSheet.Nine;
             else
-                num = PagesPerSheet.Unknown;
+                pagesPerSheet = PagesPerSheet.Unknown;
 
-            return num;
+            return pagesPerSheet;
         }
 
         /// <summary>
@@ -549,15 +549,15 @@ namespace Ptpc
         /// </summary>
         private PresentationDirection GetOptionPresentationDirection(string value)
         {
-            string prefixskip = _pskPrefix + ":";
+            string prefixpsk = _pskPrefix + ":";
             string prefixric = _ricohPrefix + ":";
-            if (prefixskip + PresentationDirection.RightBottom == value)
+            if (prefixpsk + PresentationDirection.RightBottom == value)
                 return PresentationDirection.RightBottom;
-            else if (prefixskip + PresentationDirection.BottomRight == value)
+            else if (prefixpsk + PresentationDirection.BottomRight == value)
                 return PresentationDirection.BottomRight;
-            else if (prefixskip + PresentationDirection.LeftBottom == value)
+            else if (prefixpsk + PresentationDirection.LeftBottom == value)
                 return PresentationDirection.LeftBottom;
-            else if (prefixskip + PresentationDirection.BottomLeft == value)
+            else if (prefixpsk + PresentationDirection.BottomLeft == value)
                 return PresentationDirection.BottomLeft;
             else if (prefixric + PresentationDirection.LeftRightOrTopBottom == value)
                 return PresentationDirection.LeftRightOrTopBottom;
@@ -569,16 +569,16 @@ namespace Ptpc
 
         private string GetOptionPresentationDirection(PresentationDirection? value)
         {
-            string prefixskip = _pskPrefix + ":";
+            string prefixpsk = _pskPrefix + ":";
             string prefixric = _ricohPrefix + ":";
             if (PresentationDirection.RightBottom == value)
-                return prefixskip + PresentationDirection.RightBottom;
+                return prefixpsk + PresentationDirection.RightBottom;
             else if (PresentationDirection.BottomRight == value)
-                return prefixskip + PresentationDirection.BottomRight;
+                return prefixpsk + PresentationDirection.BottomRight;
             else if (PresentationDirection.LeftBottom == value)
-                return prefixskip + PresentationDirection.LeftBottom;
+                return prefixpsk + PresentationDirection.LeftBottom;
             else if (PresentationDirection.BottomLeft == value)
-                return prefixskip + PresentationDirection.BottomLeft;
+                return prefixpsk + PresentationDirection.BottomLeft;
             else if (PresentationDirection.LeftRightOrTopBottom == value)
                 return prefixric + PresentationDirection.LeftRightOrTopBottom;
             else if (PresentationDirection.RightLeftOrTopBottom == value)
