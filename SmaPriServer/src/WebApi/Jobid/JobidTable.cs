@@ -74,15 +74,15 @@ namespace SmaPri.Server.WebApi.Jobid
         /// Registers a job in INSERT_WAIT and returns its id. Throws PrintJobidOverLimit when the
         /// ring slot to reuse still holds a live job.
         /// </summary>
-        public string Add(PrintReserveStore obj)
+        public string Add(PrintReserveStore reserve)
         {
             string jobid = null;
             lock (_hash)
             {
                 PrintJobidStore value = new PrintJobidStore();
                 SetJobStatus(value, JobState.InsertWait);
-                value.Print = obj.Print;
-                value.fromIP = obj.fromIP;
+                value.Print = reserve.Print;
+                value.fromIP = reserve.fromIP;
 
                 jobid = CreateJobid();
 
