@@ -1130,7 +1130,7 @@ namespace Ptpc.Calsatix
             // The driver's merged ticket is parsed into a second, separate object, so each check
             // below compares what was requested with what the device kept. Any option the printer
             // cannot honour shows up as a value that differs from the requested one.
-            RicohWholePrintTicket WholePt = new RicohWholePrintTicket(result.ValidatedPrintTicket.GetXmlStream());
+            RicohWholePrintTicket validatedPt = new RicohWholePrintTicket(result.ValidatedPrintTicket.GetXmlStream());
             // Both lists are rebuilt on every call, so errors from an earlier Validate call never
             // carry over. Each failing option adds one entry to each list, and the two lists stay
             // index-aligned.
@@ -1142,7 +1142,7 @@ namespace Ptpc.Calsatix
                 {
                     // The comparison uses lifted nullable equality. A null count in the validated
                     // ticket against a requested count counts as a mismatch.
-                    if (WholePt.CopyCount != GetCopy())
+                    if (validatedPt.CopyCount != GetCopy())
                     {
                         _errorProperty.Add(DataMember.GetAttributeName<PrintUnknown>("Copy"));
                         _errorReason.Add(BadRequest.RESTNOPTION);
@@ -1201,7 +1201,7 @@ namespace Ptpc.Calsatix
                     // An unrecognised orientation string maps to null. Any concrete orientation in
                     // the validated ticket then differs from it, so the unknown value is reported
                     // as an error.
-                    if (WholePt.PageOrientation != GetPageOrientation())
+                    if (validatedPt.PageOrientation != GetPageOrientation())
                     {
                         _errorProperty.Add(DataMember.GetAttributeName<PrintRicohMonoGeneric>("PageOrientation"));
                         _errorReason.Add(BadRequest.RESTNOPTION);
@@ -1216,7 +1216,7 @@ namespace Ptpc.Calsatix
                     // check must stay first so that the name lookup is never called on a null
                     // requested size.
                     if (GetPageMediaSize() == null ||
-                        WholePt.PageMediaSize.PageMediaSizeName != GetPageMediaSize().PageMediaSizeName)
+                        validatedPt.PageMediaSize.PageMediaSizeName != GetPageMediaSize().PageMediaSizeName)
                     {
                         _errorProperty.Add(DataMember.GetAttributeName<PrintRicohMonoGeneric>("PageMediaSize"));
                         _errorReason.Add(BadRequest.RESTNOPTION);
@@ -1229,7 +1229,7 @@ namespace Ptpc.Calsatix
                 {
                     // Only 1, 2, 4 and 9 map to a layout. Any other number, such as 6, becomes
                     // null and is reported as a mismatch against the device's value.
-                    if (WholePt.PagesPerSheet != GetPagePerSheet())
+                    if (validatedPt.PagesPerSheet != GetPagePerSheet())
                     {
                         _errorProperty.Add(DataMember.GetAttributeName<Aggregate>("PagePerSheet"));
                         _errorReason.Add(BadRequest.RESTNOPTION);
@@ -1242,7 +1242,7 @@ namespace Ptpc.Calsatix
                 {
                     // "none" and "rightBottom" both map to RightBottom. Sending "none" is
                     // therefore validated as if RightBottom were requested.
-                    if (WholePt.PresentationDirection != GetPresentationDirection())
+                    if (validatedPt.PresentationDirection != GetPresentationDirection())
                     {
                         _errorProperty.Add(DataMember.GetAttributeName<Aggregate>("PresentationDirection"));
                         _errorReason.Add(BadRequest.RESTNOPTION);
@@ -1253,7 +1253,7 @@ namespace Ptpc.Calsatix
                 // プリントチケットをバリデート  パターン 給紙方法（罫線）
                 if (_aggregateBorder != null)
                 {
-                    if (WholePt.Border != GetAggregateBorder())
+                    if (validatedPt.Border != GetAggregateBorder())
                     {
                         // The error key here is "AggregateBorder", which is the setter name, even
                         // though the ticket property is Border.
@@ -1266,7 +1266,7 @@ namespace Ptpc.Calsatix
                 // プリントチケットをバリデート パターン 給紙方法（両面印刷）
                 if (_duplexingDirection != null)
                 {
-                    if (WholePt.JobDuplexAllDocumentsDirection != GetDuplexingDirection())
+                    if (validatedPt.JobDuplexAllDocumentsDirection != GetDuplexingDirection())
                     {
                         _errorProperty.Add(DataMember.GetAttributeName<PrintRicohMonoGeneric>("DuplexingDirection"));
                         // A password alone selects locked printing. That check comes before the
@@ -1280,7 +1280,7 @@ namespace Ptpc.Calsatix
                 // プリントチケットをバリデート パターン 給紙方法（仕上げ）
                 if (_bookletOption != null)
                 {
-                    if (WholePt.Booklet != GetBookletOption())
+                    if (validatedPt.Booklet != GetBookletOption())
                     {
                         // The full namespace is needed because Booklet is also the name of the
                         // ticket's option enum used in this class.
@@ -1293,7 +1293,7 @@ namespace Ptpc.Calsatix
                 // プリントチケットをバリデート パターン 詳細設定（出力解像度）
                 if (_pageResolution != null)
                 {
-                    if (WholePt.PageResolution != GetPageResolution())
+                    if (validatedPt.PageResolution != GetPageResolution())
                     {
                         _errorProperty.Add(DataMember.GetAttributeName<PrintRicohMonoGeneric>("PageResolution"));
                         _errorReason.Add(BadRequest.RESTNOPTION);
@@ -1304,7 +1304,7 @@ namespace Ptpc.Calsatix
                 // プリントチケットをバリデート パターン 詳細設定（カラーモード）
                 if (_pageOutputColor != null)
                 {
-                    if (WholePt.OutputColor != GetPageOutputColor())
+                    if (validatedPt.OutputColor != GetPageOutputColor())
                     {
                         // The error key for colour mode is "Color", not the setter's own name.
                         _errorProperty.Add(DataMember.GetAttributeName<PrintRicohColorGeneric>("Color"));
@@ -1345,7 +1345,7 @@ namespace Ptpc.Calsatix
                 // プリントチケットをバリデート パターン 出力プレーン設定（Cyan）
                 if (_cyan != null)
                 {
-                    if (WholePt.PagePlaneSelectC != GetCyan())
+                    if (validatedPt.PagePlaneSelectC != GetCyan())
                     {
                         // The full namespace is needed because PagePlaneSelect is also the name of
                         // the ticket's option enum.
@@ -1358,7 +1358,7 @@ namespace Ptpc.Calsatix
                 // プリントチケットをバリデート パターン 出力プレーン設定（Yellow）
                 if (_yellow != null)
                 {
-                    if (WholePt.PagePlaneSelectY != GetYellow())
+                    if (validatedPt.PagePlaneSelectY != GetYellow())
                     {
                         _errorProperty.Add(DataMember.GetAttributeName<SmaPri.Server.WebApi.Store.Print.PagePlaneSelect>("Yellow"));
                         _errorReason.Add(BadRequest.RESTNOPTION);
@@ -1369,7 +1369,7 @@ namespace Ptpc.Calsatix
                 // プリントチケットをバリデート パターン 出力プレーン設定（Magenta）
                 if (_magenta != null)
                 {
-                    if (WholePt.PagePlaneSelectM != GetMagenta())
+                    if (validatedPt.PagePlaneSelectM != GetMagenta())
                     {
                         _errorProperty.Add(DataMember.GetAttributeName<SmaPri.Server.WebApi.Store.Print.PagePlaneSelect>("Magenta"));
                         _errorReason.Add(BadRequest.RESTNOPTION);
@@ -1380,7 +1380,7 @@ namespace Ptpc.Calsatix
                 // プリントチケットをバリデート パターン 出力プレーン設定（Black）
                 if (_black != null)
                 {
-                    if (WholePt.PagePlaneSelectK != GetBlack())
+                    if (validatedPt.PagePlaneSelectK != GetBlack())
                     {
                         _errorProperty.Add(DataMember.GetAttributeName<SmaPri.Server.WebApi.Store.Print.PagePlaneSelect>("Black"));
                         _errorReason.Add(BadRequest.RESTNOPTION);
@@ -1391,7 +1391,7 @@ namespace Ptpc.Calsatix
                 // プリントチケットをバリデート パターン 給紙方法（給紙段）
                 if (_jobInputBin != null)
                 {
-                    if (WholePt.JobInputBin != GetJobInputBin())
+                    if (validatedPt.JobInputBin != GetJobInputBin())
                     {
                         _errorProperty.Add(DataMember.GetAttributeName<PrintRicohMonoGeneric>("JobInputBin"));
                         _errorReason.Add(BadRequest.RESTNOPTION);
@@ -1402,7 +1402,7 @@ namespace Ptpc.Calsatix
                 // プリントチケットをバリデート パターン 給紙方法（ステイプル）
                 if (_jobStapleAllDocuments != null)
                 {
-                    if (WholePt.JobStapleAllDocuments != GetJobStapleAllDocuments())
+                    if (validatedPt.JobStapleAllDocuments != GetJobStapleAllDocuments())
                     {
                         _errorProperty.Add(DataMember.GetAttributeName<PrintRicohMonoGeneric>("JobStapleAllDocuments"));
                         _errorReason.Add(BadRequest.RESTNOPTION);
@@ -1413,7 +1413,7 @@ namespace Ptpc.Calsatix
                 // プリントチケットをバリデート パターン 給紙方法（パンチ）
                 if (_jobHolePunch != null)
                 {
-                    if (WholePt.JobHolePunch != GetJobHolePunch())
+                    if (validatedPt.JobHolePunch != GetJobHolePunch())
                     {
                         _errorProperty.Add(DataMember.GetAttributeName<PrintRicohMonoGeneric>("JobHolePunch"));
                         _errorReason.Add(BadRequest.RESTNOPTION);
