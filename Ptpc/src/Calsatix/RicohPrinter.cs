@@ -702,8 +702,7 @@ namespace Ptpc.Calsatix
         {
             // Shift_JIS must be available as an encoding on the platform. Counting bytes, not
             // characters, is what lets double-byte characters count twice against the limit.
-            Encoding enc = Encoding.GetEncoding("Shift_JIS");
-            return enc.GetByteCount(str);
+            return Encoding.GetEncoding("Shift_JIS").GetByteCount(str);
         }
 
         /// <summary>
