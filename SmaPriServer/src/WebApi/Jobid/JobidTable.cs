@@ -192,8 +192,7 @@ namespace SmaPri.Server.WebApi.Jobid
                 // The file path is the upload save directory for this job plus the client-supplied
                 // file name, placed under the executable's folder.
                 string rel_path = System.IO.Path.Combine(manager.GetSavePath(jobid), items.Print.Filename.ToString());
-                string file_path = System.IO.Path.Combine(SmaPri.Server.Helper.InfoHelper.GetExePath(), rel_path);
-                return file_path;
+                return System.IO.Path.Combine(SmaPri.Server.Helper.InfoHelper.GetExePath(), rel_path);
             }
         }
         public PrintInfoStore GetPrintInfoStore(string jobid)
