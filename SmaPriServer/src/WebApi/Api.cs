@@ -308,8 +308,7 @@ namespace SmaPri.Server.WebApi
         {
             _res.Status = code;
             var jsonHelper = new JsonHelper();
-            var temp = jsonHelper.ObjectToJson<T>((T)message);
-            return Encoding.UTF8.GetBytes(temp);
+            return Encoding.UTF8.GetBytes(jsonHelper.ObjectToJson<T>((T)message));
         }
 
         /// <summary>
