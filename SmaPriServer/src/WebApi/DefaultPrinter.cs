@@ -66,7 +66,7 @@ namespace SmaPri.Server.WebApi
                     Executor executor = new Executor();
                     // Ptpc.exe runs under the client's credentials; a nonzero exit code is turned
                     // into a 500.
-                    int exitCode = (int)executor.Run(auth.Id, auth.Pass, auth.Domain, path, builder.ToString(), false, false);
+                    int exitCode = executor.Run(auth.Id, auth.Pass, auth.Domain, path, builder.ToString(), false, false);
                     if (exitCode != 0) { throw new InternalServerException(Error.Unknown, SmaPriResources.ErrorPrinterInfo); }
                     if (sharePrinters.IsError() && sharePrinters.ErrorCode.Equals(Error.NotFoundPrinter.ToCode()))
                     {
