@@ -237,8 +237,7 @@ namespace SmaPri.Server.WebApi.Util
                 }
                 else if (ntAccount.Value != "NT AUTHORITY\\SYSTEM")
                 {
-                    System.Security.Principal.NTAccount nt = accessRule.IdentityReference as System.Security.Principal.NTAccount;
-                    fileSecurity.PurgeAccessRules(nt);
+                    fileSecurity.PurgeAccessRules(ntAccount);
                 }
             }
             // The changes are written back only once, after all purges are done.
