@@ -55,7 +55,7 @@ namespace SmaPri.Server.WebApi.Jobid
         {
             // Ticks are 100 ns, so dividing by 10,000,000 gives seconds. For example,
             // 6,100,000,000 ticks elapsed is 610 s, which is over 600.
-            return (((double)(DateTime.Now.Ticks - value.reserveStartTime)) / 10000000.0) > sec;
+            return (((double)(DateTime.Now.Ticks - value.reserveStartTime)) / TimeSpan.TicksPerSecond) > sec;
         }
         /// <summary>
         /// Must be called under the _hash lock. It loops until the GUID is not already a key, so
