@@ -49,8 +49,7 @@ namespace LicenseAdmin
 
 		private static string getRandomNo()
 		{
-			MachineInfo[] machineInfos = new MachineInfo[] { (MachineInfo)4 };
-			int machineId = MachineInfoReader.ReadMachineID(machineInfos);
+			int machineId = MachineInfoReader.ReadMachineID(new MachineInfo[] { MachineInfo.MachineName });
 			// Adding 1000000 and dropping the first digit zero-pads the remainder to six digits.
 			// ID 1234567 gives 234567 + 1000000 = 1234567, then "234567". ID 42 gives 1000042,
 			// then "000042".
