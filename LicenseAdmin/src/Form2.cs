@@ -105,11 +105,11 @@ namespace LicenseAdmin
 			EventLogLogger.SetLoggingLevel(RegistryManager.DebugLog ? Level.DEBUG : Level.INFO);
 			if (!RegistryManager.HideTitleVersion)
 			{
-				string text = new VersionHelper().ProductVersion().ToString();
-				if (text.Length > 2)
+				string version = new VersionHelper().ProductVersion().ToString();
+				if (version.Length > 2)
 				{
-					text = text.Substring(0, text.LastIndexOf('.'));
-					this.Text = this.Text + "  Ver." + text;
+					version = version.Substring(0, version.LastIndexOf('.'));
+					this.Text = this.Text + "  Ver." + version;
 				}
 			}
 			string name = "tabLicense";
@@ -118,19 +118,19 @@ namespace LicenseAdmin
 			if (Form2.mode.Equals("adduser"))
 			{
 				name = "tabAccount";
-				string text2 = Form2.DEFAULT_PRINT_ACCOUNT_NAME;
-				IntPtr zero = IntPtr.Zero;
+				string accountName = Form2.DEFAULT_PRINT_ACCOUNT_NAME;
+				IntPtr buffer = IntPtr.Zero;
 				// With a null server the lookup is local. A return of 0 means the machine-named
 				// account already exists, so it is adopted instead of created.
-				if (Netapi32.NetUserGetInfo(null, text2, 4, out zero) == 0)
+				if (Netapi32.NetUserGetInfo(null, accountName, 4, out buffer) == 0)
 				{
-					Netapi32.NetApiBufferFree(zero);
-					RegistryManager.PrintAccountName = text2;
-					MessageBox.Show("既存の " + text2 + " アカウントを印刷アカウントとして設定しました。", Properties.Resources.APP_NAME, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					Netapi32.NetApiBufferFree(buffer);
+					RegistryManager.PrintAccountName = accountName;
+					MessageBox.Show("既存の " + accountName + " アカウントを印刷アカウントとして設定しました。", Properties.Resources.APP_NAME, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 				else
 				{
-					PasswordDialog passwordDialog = new PasswordDialog(text2);
+					PasswordDialog passwordDialog = new PasswordDialog(accountName);
 					passwordDialog.ShowDialog();
 					if (passwordDialog.AccountName != null)
 					{
@@ -242,51 +242,50 @@ namespace LicenseAdmin
 			try
 			{
 				this._prevPrintAccountName = RegistryManager.PrintAccountName;
-				string text = "現在 " + this._prevPrintAccountName + " アカウントを使用して印刷します";
-				int num = 0;
+				string message = "現在 " + this._prevPrintAccountName + " アカウントを使用して印刷します";
+				int imageIndex = 0;
 				if (this._prevPrintAccountName.Equals(""))
 				{
-					text = "印刷アカウントの設定がありません。\n下記から印刷アカウントを設定して下さい。";
-					num = 1;
+					message = "印刷アカウントの設定がありません。\n下記から印刷アカウントを設定して下さい。";
+					imageIndex = 1;
 				}
 				else
 				{
-					string text2;
-					string text3;
-					Form2.extractIdAndDomain(this._prevPrintAccountName, out text2, out text3);
-					IntPtr zero = IntPtr.Zero;
-					int num2 = Netapi32.NetUserGetInfo(text3, text2, 4, out zero);
+					string id;
+					string domain;
+					Form2.extractIdAndDomain(this._prevPrintAccountName, out id, out domain);
+					IntPtr buffer = IntPtr.Zero;
+					int result = Netapi32.NetUserGetInfo(domain, id, 4, out buffer);
 					// NetUserGetInfo returns 0 on success and 5 for access denied. Any other code
-					// is treated as a missing account. num picks the imageList1 icon: 0 for ok, 1
-					// for error, 2 for no access.
-					if (num2 == 5)
+					// is treated as a missing account. imageIndex picks the imageList1 icon: 0 for
+					// ok, 1 for error, 2 for no access.
+					if (result == 5)
 					{
-						text = "ユーザー情報を確認するためのアクセス権限がありません。" + Environment.NewLine + "ドメイン環境の場合はドメイン管理者で本アプリを実行してください。";
-						num = 2;
+						message = "ユーザー情報を確認するためのアクセス権限がありません。" + Environment.NewLine + "ドメイン環境の場合はドメイン管理者で本アプリを実行してください。";
+						imageIndex = 2;
 					}
-					else if (num2 != 0)
+					else if (result != 0)
 					{
-						text = "印刷アカウントに対応するOSのアカウントが見つかりません\nOSのアカウントを作成または再設定する必要があります。";
-						num = 1;
+						message = "印刷アカウントに対応するOSのアカウントが見つかりません\nOSのアカウントを作成または再設定する必要があります。";
+						imageIndex = 1;
 					}
 					else
 					{
-						Netapi32.USER_INFO_4 userInfo = default(Netapi32.USER_INFO_4);
-						userInfo = (Netapi32.USER_INFO_4)Marshal.PtrToStructure(zero, typeof(Netapi32.USER_INFO_4));
-						Netapi32.NetApiBufferFree(zero);
+						Netapi32.USER_INFO_4 userInfo = (Netapi32.USER_INFO_4)Marshal.PtrToStructure(buffer, typeof(Netapi32.USER_INFO_4));
+						Netapi32.NetApiBufferFree(buffer);
 						if (userInfo.password_expired != 0)
 						{
-							text = "パスワードの期限が切れています\nパスワードを再設定する必要があります。";
-							num = 1;
+							message = "パスワードの期限が切れています\nパスワードを再設定する必要があります。";
+							imageIndex = 1;
 						}
 						else if ((userInfo.flags & Netapi32.UF_ACCOUNTDISABLE) != 0)
 						{
-							text = "指定のアカウントは無効になっています\nアカウントを有効にして下さい。";
-							num = 1;
+							message = "指定のアカウントは無効になっています\nアカウントを有効にして下さい。";
+							imageIndex = 1;
 						}
 					}
 				}
-				if (num.Equals(0))
+				if (imageIndex.Equals(0))
 				{
 					// Domain-qualified accounts are never hidden from the welcome screen, so the
 					// box starts unchecked for them.
@@ -296,19 +295,19 @@ namespace LicenseAdmin
 					}
 					else
 					{
-						using (RegistryKey registryKey = NativeMethods.Open64BitSubKey(Registry.LocalMachine, "SOFTWARE", true))
+						using (RegistryKey softwareKey = NativeMethods.Open64BitSubKey(Registry.LocalMachine, "SOFTWARE", true))
 						{
 							// Opened writable through CreateSubKey, so just showing this tab
 							// creates the UserList key if it is absent.
-							using (RegistryKey registryKey2 = registryKey.CreateSubKey("Microsoft\\Windows NT\\CurrentVersion\\Winlogon\\SpecialAccounts\\UserList"))
+							using (RegistryKey userListKey = softwareKey.CreateSubKey("Microsoft\\Windows NT\\CurrentVersion\\Winlogon\\SpecialAccounts\\UserList"))
 							{
 								try
 								{
 									// A missing value comes back null, and the unboxing cast
 									// throws NullReferenceException, which counts as not hidden.
 									// Only a stored 0 counts as hidden.
-									int num3 = (int)registryKey2.GetValue(this._prevPrintAccountName);
-									this._prevAccountWellcomeHide = (num3 == 0);
+									int userListValue = (int)userListKey.GetValue(this._prevPrintAccountName);
+									this._prevAccountWellcomeHide = (userListValue == 0);
 								}
 								catch (NullReferenceException)
 								{
@@ -324,8 +323,8 @@ namespace LicenseAdmin
 					// default button9_Click sets for a new account.
 					this._prevAccountWellcomeHide = true;
 				}
-				this.label2.Text = text;
-				this.label19.ImageIndex = num;
+				this.label2.Text = message;
+				this.label19.ImageIndex = imageIndex;
 				this.txtAccountPrintAccountName.Text = this._prevPrintAccountName;
 				this.txtAccountPrintAccountName.Focus();
 				this.chkAccountWellcomeHide.Checked = this._prevAccountWellcomeHide;
@@ -339,16 +338,16 @@ namespace LicenseAdmin
 
 		private void refreshAccountTab()
 		{
-			bool flag = false;
-			string text = this.txtAccountPrintAccountName.Text;
+			bool changed = false;
+			string accountName = this.txtAccountPrintAccountName.Text;
 			// Enabled when a new non-empty name is typed or the welcome-hide box differs from its
 			// loaded state.
-			flag = (text.Length != 0 && !text.Equals(this._prevPrintAccountName));
-			if (!flag)
+			changed = (accountName.Length != 0 && !accountName.Equals(this._prevPrintAccountName));
+			if (!changed)
 			{
-				flag = !this._prevAccountWellcomeHide.Equals(this.chkAccountWellcomeHide.Checked);
+				changed = !this._prevAccountWellcomeHide.Equals(this.chkAccountWellcomeHide.Checked);
 			}
-			this.button2.Enabled = flag;
+			this.button2.Enabled = changed;
 		}
 
 		private void textBox1_TextChanged(object sender, EventArgs e)
@@ -362,15 +361,15 @@ namespace LicenseAdmin
 			domain = null;
 			if (accountName.Contains("\\"))
 			{
-				string[] array = accountName.Split(new char[] { '\\' });
-				id = array[1];
-				domain = "\\\\" + array[0];
+				string[] parts = accountName.Split(new char[] { '\\' });
+				id = parts[1];
+				domain = "\\\\" + parts[0];
 			}
 			if (accountName.Contains("@"))
 			{
-				string[] array2 = accountName.Split(new char[] { '@' });
-				id = array2[0];
-				domain = "\\\\" + array2[1];
+				string[] parts = accountName.Split(new char[] { '@' });
+				id = parts[0];
+				domain = "\\\\" + parts[1];
 			}
 		}
 
@@ -379,37 +378,35 @@ namespace LicenseAdmin
 			try
 			{
 				Cursor.Current = Cursors.WaitCursor;
-				bool flag = false;
-				bool flag2 = false;
-				string text = this.txtAccountPrintAccountName.Text;
-				string text2;
+				bool isDomainAccount = false;
+				bool isAdministrator = false;
+				string accountName = this.txtAccountPrintAccountName.Text;
 				string id;
-				// The out order puts the account name in text2 and the server name in id. id is
-				// non-null only for domain-qualified names, which sets flag.
-				Form2.extractIdAndDomain(text, out text2, out id);
-				if (id != null)
+				string domain;
+				// domain is non-null only for domain-qualified names, which sets isDomainAccount.
+				Form2.extractIdAndDomain(accountName, out id, out domain);
+				if (domain != null)
 				{
-					flag = true;
+					isDomainAccount = true;
 				}
-				IntPtr zero = IntPtr.Zero;
-				int num = Netapi32.NetUserGetInfo(id, text2, 4, out zero);
-				if (num == 5)
+				IntPtr buffer = IntPtr.Zero;
+				int result = Netapi32.NetUserGetInfo(domain, id, 4, out buffer);
+				if (result == 5)
 				{
 					MessageBox.Show("ユーザー情報にアクセスする権限がありません。" + Environment.NewLine + "ドメイン環境の場合はドメイン管理者で本アプリを実行してください。", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				}
-				else if (num != 0)
+				else if (result != 0)
 				{
 					MessageBox.Show("指定のアカウントは見つかりませんでした", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				}
 				else
 				{
-					Netapi32.USER_INFO_4 userInfo = default(Netapi32.USER_INFO_4);
-					userInfo = (Netapi32.USER_INFO_4)Marshal.PtrToStructure(zero, typeof(Netapi32.USER_INFO_4));
-					Netapi32.NetApiBufferFree(zero);
+					Netapi32.USER_INFO_4 userInfo = (Netapi32.USER_INFO_4)Marshal.PtrToStructure(buffer, typeof(Netapi32.USER_INFO_4));
+					Netapi32.NetApiBufferFree(buffer);
 					// In level 4 user info, priv 2 marks an administrator account.
 					if (userInfo.priv == 2U)
 					{
-						flag2 = true;
+						isAdministrator = true;
 						if (MessageBox.Show("管理者権限のアカウントです。\nカンタンモバイルプリント利用者にこのアカウントのパスワードを伝える必要がありますが、\nこのアカウントに設定してもよろしいですか？", this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
 						{
 							// Returning here still runs the finally block, which reloads the tab
@@ -417,31 +414,31 @@ namespace LicenseAdmin
 							return;
 						}
 					}
-					RegistryManager.PrintAccountName = text;
-					bool checked2 = this.chkAccountWellcomeHide.Checked;
-					string text3 = string.Empty;
-					if (flag && checked2)
+					RegistryManager.PrintAccountName = accountName;
+					bool hideFromWelcome = this.chkAccountWellcomeHide.Checked;
+					string note = string.Empty;
+					if (isDomainAccount && hideFromWelcome)
 					{
-						text3 = "ドメインアカウントのため、" + Environment.NewLine + "「ようこそ」画面にユーザーを表示させない設定は無効としました。";
+						note = "ドメインアカウントのため、" + Environment.NewLine + "「ようこそ」画面にユーザーを表示させない設定は無効としました。";
 					}
-					else if (flag2 && checked2)
+					else if (isAdministrator && hideFromWelcome)
 					{
-						text3 = "管理者権限アカウントのため、" + Environment.NewLine + "「ようこそ」画面にユーザーを表示させない設定は無効としました。";
+						note = "管理者権限アカウントのため、" + Environment.NewLine + "「ようこそ」画面にユーザーを表示させない設定は無効としました。";
 					}
 					// Only local accounts are written to the UserList, and an administrator only
 					// when hiding is off, so an administrator is never hidden from the welcome
 					// screen. A value of 0 hides the account and 1 shows it.
-					if (!flag && (!flag2 || (flag2 && !checked2)))
+					if (!isDomainAccount && (!isAdministrator || (isAdministrator && !hideFromWelcome)))
 					{
-						using (RegistryKey registryKey = NativeMethods.Open64BitSubKey(Registry.LocalMachine, "SOFTWARE", true))
+						using (RegistryKey softwareKey = NativeMethods.Open64BitSubKey(Registry.LocalMachine, "SOFTWARE", true))
 						{
-							using (RegistryKey registryKey2 = registryKey.CreateSubKey("Microsoft\\Windows NT\\CurrentVersion\\Winlogon\\SpecialAccounts\\UserList"))
+							using (RegistryKey userListKey = softwareKey.CreateSubKey("Microsoft\\Windows NT\\CurrentVersion\\Winlogon\\SpecialAccounts\\UserList"))
 							{
-								registryKey2.SetValue(text, this.chkAccountWellcomeHide.Checked ? 0 : 1);
+								userListKey.SetValue(accountName, this.chkAccountWellcomeHide.Checked ? 0 : 1);
 							}
 						}
 					}
-					MessageBox.Show("設定反映しました。" + text3, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					MessageBox.Show("設定反映しました。" + note, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 			}
 			finally
@@ -1032,16 +1029,16 @@ namespace LicenseAdmin
 
 		private void btnClientPassword_Click(object sender, EventArgs e)
 		{
-			string text;
-			string text2 = "";
-			string text3 = RegistryManager.PrintAccountName;
-			Form2.extractIdAndDomain(text3, out text, out text2);
-			if (!string.IsNullOrEmpty(text2))
+			string id;
+			string domain = "";
+			string accountName = RegistryManager.PrintAccountName;
+			Form2.extractIdAndDomain(accountName, out id, out domain);
+			if (!string.IsNullOrEmpty(domain))
 			{
 				// Turns "\\DOM" from extractIdAndDomain back into "DOM".
-				text2 = text2.Replace("\\", "");
+				domain = domain.Replace("\\", "");
 			}
-			using (PassConfirmDialog passConfirmDialog = new PassConfirmDialog(text3, text, text2))
+			using (PassConfirmDialog passConfirmDialog = new PassConfirmDialog(accountName, id, domain))
 			{
 				passConfirmDialog.ShowDialog();
 				if (!string.IsNullOrEmpty(passConfirmDialog.Password))
