@@ -463,30 +463,30 @@ namespace LicenseAdmin
 
 		private void refreshHighSetting()
 		{
-			bool flag = false;
+			bool changed = false;
 			if (this.prevIsForeground != this.checkBox1.Checked)
 			{
-				flag = true;
+				changed = true;
 			}
 			if (this.prevIsTimeoverKill != this.checkBox2.Checked)
 			{
-				flag = true;
+				changed = true;
 			}
 			if (this.prevDebugLog != this.checkBox3.Checked)
 			{
-				flag = true;
+				changed = true;
 			}
-			this.button3.Enabled = flag;
+			this.button3.Enabled = changed;
 		}
 
 		private void button3_Click(object sender, EventArgs e)
 		{
 			RegistryManager.InDesktop = this.checkBox1.Checked;
 			RegistryManager.PrintTimeoverKill = !this.checkBox2.Checked;
-			bool @checked = this.checkBox3.Checked;
-			RegistryManager.DebugLog = @checked;
+			bool debugLog = this.checkBox3.Checked;
+			RegistryManager.DebugLog = debugLog;
 			// Applied to this process at once as well as stored.
-			EventLogLogger.SetLoggingLevel(@checked ? Level.DEBUG : Level.INFO);
+			EventLogLogger.SetLoggingLevel(debugLog ? Level.DEBUG : Level.INFO);
 			MessageBox.Show("設定を反映しました。", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			this.loadDebugSetting();
 		}
@@ -506,8 +506,8 @@ namespace LicenseAdmin
 
 		private void EventPrintTimeout()
 		{
-			int num = (int)this.numericUpDown1.Value;
-			if (this.prevTimeout != num)
+			int timeout = (int)this.numericUpDown1.Value;
+			if (this.prevTimeout != timeout)
 			{
 				this.button4.Enabled = true;
 				return;
@@ -527,13 +527,13 @@ namespace LicenseAdmin
 
 		private void button4_Click(object sender, EventArgs e)
 		{
-			int num = (int)this.numericUpDown1.Value;
+			int timeout = (int)this.numericUpDown1.Value;
 			// numericUpDown1 allows 10 to 600, so zero is only an extra guard. An unchanged value
 			// writes nothing, but the tab still reloads.
-			if (this.prevTimeout != num && num != 0)
+			if (this.prevTimeout != timeout && timeout != 0)
 			{
-				this.prevTimeout = num;
-				RegistryManager.PrintTimeout = num;
+				this.prevTimeout = timeout;
+				RegistryManager.PrintTimeout = timeout;
 				MessageBox.Show("設定を反映しました。", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}
 			this.loadTimeout();
@@ -541,7 +541,7 @@ namespace LicenseAdmin
 
 		private void loadService()
 		{
-			bool flag = false;
+			bool running = false;
 			ServiceController serviceController = new ServiceController(Form2.SERVICE_NAME);
 			try
 			{
@@ -549,7 +549,7 @@ namespace LicenseAdmin
 				// installed.
 				if (serviceController.Status.Equals(ServiceControllerStatus.Running))
 				{
-					flag = true;
+					running = true;
 				}
 			}
 			catch (InvalidOperationException)
@@ -566,24 +566,24 @@ namespace LicenseAdmin
 			{
 				serviceController.Close();
 			}
-			this.label14.Text = (flag ? ("現在サービスは稼働中です" + (RegistryManager.ServiceUseSsl ? "\u3000（SSLを使用）" : "")) : "現在サービスは稼働していません");
-			this.label18.ImageIndex = (flag ? 0 : 1);
+			this.label14.Text = (running ? ("現在サービスは稼働中です" + (RegistryManager.ServiceUseSsl ? "\u3000（SSLを使用）" : "")) : "現在サービスは稼働していません");
+			this.label18.ImageIndex = (running ? 0 : 1);
 			this.prevServicePort = RegistryManager.ServicePort;
 			this.prevServiceTimeout = RegistryManager.ServiceSocketTimeout;
 			this.numericUpDown3.Value = this.prevServicePort;
 			this.numericUpDown2.Value = this.prevServiceTimeout;
 			// Port and socket timeout are editable only while the service is stopped. They are
 			// written just before it starts.
-			this.numericUpDown3.Enabled = !flag;
-			this.numericUpDown2.Enabled = !flag;
-			this.button5.Enabled = !flag;
-			this.button6.Enabled = flag;
+			this.numericUpDown3.Enabled = !running;
+			this.numericUpDown2.Enabled = !running;
+			this.button5.Enabled = !running;
+			this.button6.Enabled = running;
 		}
 
 		private void EventService()
 		{
-			int num = (int)this.numericUpDown3.Value;
-			int num2 = (int)this.numericUpDown2.Value;
+			int port = (int)this.numericUpDown3.Value;
+			int socketTimeout = (int)this.numericUpDown2.Value;
 		}
 
 		private void numericUpDown3_ValueChanged(object sender, EventArgs e)
@@ -686,7 +686,7 @@ namespace LicenseAdmin
 				this.chkAllPritner.Checked = false;
 				this.checkedListBox1.Items.Clear();
 				this.comboBox1.Items.Clear();
-				bool flag = false;
+				bool missingPrinter = false;
 				string printerDevice = RegistryManager.PrinterDevice;
 				// An empty setting means initPrinterDevice never stored a list.
 				if (printerDevice.Equals(""))
@@ -696,43 +696,43 @@ namespace LicenseAdmin
 				}
 				else
 				{
-					foreach (string text in Form2.getInstalledLocalPrinters())
+					foreach (string printer in Form2.getInstalledLocalPrinters())
 					{
-						this.checkedListBox1.Items.Add(text);
+						this.checkedListBox1.Items.Add(printer);
 					}
-					bool flag2 = false;
-					int num = 0;
+					bool anyChecked = false;
+					int checkedCount = 0;
 					// Stored as JSON: an array of [printer name, PrinterPorts value] pairs with
 					// the default printer first.
-					string[][] array = new JsonHelper().JsonToObject<string[][]>(printerDevice);
-					for (int j = 0; j < array.Length; j++)
+					string[][] printers = new JsonHelper().JsonToObject<string[][]>(printerDevice);
+					for (int j = 0; j < printers.Length; j++)
 					{
 						// Checking items here goes through checkedListBox1_ItemCheck, which fills
 						// comboBox1 in stored order. The saved default sits first, so
 						// SelectedIndex 0 below picks it if it is still installed.
-						int num2 = this.checkedListBox1.Items.IndexOf(array[j][0]);
-						if (0 <= num2)
+						int index = this.checkedListBox1.Items.IndexOf(printers[j][0]);
+						if (0 <= index)
 						{
-							this.checkedListBox1.SetItemChecked(num2, true);
-							flag2 = true;
-							num++;
+							this.checkedListBox1.SetItemChecked(index, true);
+							anyChecked = true;
+							checkedCount++;
 						}
 						else
 						{
-							flag = true;
+							missingPrinter = true;
 						}
 					}
-					if (this.checkedListBox1.Items.Count != 0 && this.checkedListBox1.Items.Count == num)
+					if (this.checkedListBox1.Items.Count != 0 && this.checkedListBox1.Items.Count == checkedCount)
 					{
 						this.chkAllPritner.Checked = true;
 					}
-					if (flag2)
+					if (anyChecked)
 					{
 						this.comboBox1.SelectedIndex = 0;
 					}
-					if (array.Length > 0)
+					if (printers.Length > 0)
 					{
-						this.label27.Text = "現在クライアントアプリから " + array.Length + " つのプリンタが選択可能です。";
+						this.label27.Text = "現在クライアントアプリから " + printers.Length + " つのプリンタが選択可能です。";
 						this.label26.ImageIndex = 0;
 					}
 					else
@@ -740,9 +740,9 @@ namespace LicenseAdmin
 						this.label27.Text = "使用できるプリンタがありません。\nプリンタドライバをインストールして下記のリストから選択してください。";
 						this.label26.ImageIndex = 1;
 					}
-					// A stored printer that is no longer installed sets flag, and re-saving the
-					// checked list drops it from the stored setting.
-					if (flag)
+					// A stored printer that is no longer installed sets missingPrinter, and re-saving
+					// the checked list drops it from the stored setting.
+					if (missingPrinter)
 					{
 						this.savePrinterDevice();
 					}
@@ -774,16 +774,16 @@ namespace LicenseAdmin
 			}
 			else
 			{
-				object obj = this.checkedListBox1.Items[e.Index];
+				object printer = this.checkedListBox1.Items[e.Index];
 				// If the unchecked printer was the default, the first remaining one becomes
 				// default. With none left the combo has no selection.
-				bool flag = false;
-				if (this.comboBox1.SelectedItem != null && this.comboBox1.SelectedItem.Equals(obj))
+				bool wasDefault = false;
+				if (this.comboBox1.SelectedItem != null && this.comboBox1.SelectedItem.Equals(printer))
 				{
-					flag = true;
+					wasDefault = true;
 				}
-				this.comboBox1.Items.Remove(obj);
-				if (flag && this.comboBox1.Items.Count > 0)
+				this.comboBox1.Items.Remove(printer);
+				if (wasDefault && this.comboBox1.Items.Count > 0)
 				{
 					this.comboBox1.SelectedIndex = 0;
 				}
@@ -811,19 +811,19 @@ namespace LicenseAdmin
 		{
 			CheckedListBox.CheckedItemCollection checkedItems = this.checkedListBox1.CheckedItems;
 			List<string[]> list = new List<string[]>();
-			using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion\\PrinterPorts", false))
+			using (RegistryKey printerPortsKey = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion\\PrinterPorts", false))
 			{
 				for (int i = 0; i < checkedItems.Count; i++)
 				{
-					string text = (string)checkedItems[i];
+					string printer = (string)checkedItems[i];
 					// A printer whose lookup throws is logged and left out, and the others are
 					// still stored.
 					try
 					{
-						string[] array = new string[2];
-						array[0] = text;
-						array[1] = (string)registryKey.GetValue(array[0]);
-						list.Add(array);
+						string[] entry = new string[2];
+						entry[0] = printer;
+						entry[1] = (string)printerPortsKey.GetValue(entry[0]);
+						list.Add(entry);
 					}
 					catch (Exception ex)
 					{
@@ -831,12 +831,11 @@ namespace LicenseAdmin
 					}
 				}
 			}
-			string[][] array2 = list.ToArray();
+			string[][] printers = list.ToArray();
 			// The combo selection becomes entry 0 through top.
-			string text2 = (string)this.comboBox1.SelectedItem;
-			Form2.top(ref array2, text2);
-			string text3 = new JsonHelper().ObjectToJson<string[][]>(array2);
-			RegistryManager.PrinterDevice = text3;
+			string defaultPrinter = (string)this.comboBox1.SelectedItem;
+			Form2.top(ref printers, defaultPrinter);
+			RegistryManager.PrinterDevice = new JsonHelper().ObjectToJson<string[][]>(printers);
 		}
 
 		private void button7_Click(object sender, EventArgs e)
@@ -865,9 +864,9 @@ namespace LicenseAdmin
 			{
 				if (i != 0 && list[i][0].Equals(key))
 				{
-					string[] array = list[0];
+					string[] first = list[0];
 					list[0] = list[i];
-					list[i] = array;
+					list[i] = first;
 				}
 			}
 		}
@@ -885,78 +884,77 @@ namespace LicenseAdmin
 				return;
 			}
 			List<string[]> list = new List<string[]>();
-			foreach (string text in Form2.getInstalledLocalPrinters())
+			foreach (string printer in Form2.getInstalledLocalPrinters())
 			{
 				try
 				{
-					string text2 = (string)Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\Windows NT\\CurrentVersion\\PrinterPorts", text, "");
-					string[] array = new string[2];
-					array[0] = text;
-					array[1] = text2;
-					list.Add(array);
+					string ports = (string)Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\Windows NT\\CurrentVersion\\PrinterPorts", printer, "");
+					string[] entry = new string[2];
+					entry[0] = printer;
+					entry[1] = ports;
+					list.Add(entry);
 				}
 				catch (Exception ex)
 				{
 					Form2.logger.Debug(ex);
 				}
 			}
-			string[][] array2 = list.ToArray();
-			string text3 = (string)Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\Windows NT\\CurrentVersion\\Windows", "Device", "");
-			if (text3.Length > 0)
+			string[][] printers = list.ToArray();
+			string device = (string)Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\Windows NT\\CurrentVersion\\Windows", "Device", "");
+			if (device.Length > 0)
 			{
 				// Device holds the default printer's name before the first comma, e.g.
 				// "PrinterA,winspool,Ne00:" gives "PrinterA".
-				text3 = text3.Substring(0, text3.IndexOf(","));
-				if (!text3.Equals(""))
+				device = device.Substring(0, device.IndexOf(","));
+				if (!device.Equals(""))
 				{
-					Form2.top(ref array2, text3);
+					Form2.top(ref printers, device);
 				}
-				string text4 = new JsonHelper().ObjectToJson<string[][]>(array2);
-				RegistryManager.PrinterDevice = text4;
+				RegistryManager.PrinterDevice = new JsonHelper().ObjectToJson<string[][]>(printers);
 			}
 		}
 
 		private static List<string> getInstalledLocalPrinters()
 		{
 			List<string> list = new List<string>();
-			foreach (string text in PrinterSettings.InstalledPrinters)
+			foreach (string printer in PrinterSettings.InstalledPrinters)
 			{
 				// Printer names containing a backslash are shared from a server and are skipped
 				// unless LfVirtualPrinter is set.
-				if (RegistryManager.LfVirtualPrinter || !text.Contains("\\"))
+				if (RegistryManager.LfVirtualPrinter || !printer.Contains("\\"))
 				{
 					try
 					{
-						using (PrintQueue printQueue = PrinterHelper.GetPrintQueue(text))
+						using (PrintQueue printQueue = PrinterHelper.GetPrintQueue(printer))
 						{
 							// Printers on the ports below are left out. continue leaves the using
 							// block, so the queue is still disposed.
-							string text2 = printQueue.QueuePort.Name;
-							if (text2.Equals("SHRFAX:"))
+							string portName = printQueue.QueuePort.Name;
+							if (portName.Equals("SHRFAX:"))
 							{
 								continue;
 							}
-							if (text2.StartsWith("TS"))
+							if (portName.StartsWith("TS"))
 							{
 								continue;
 							}
-							if (text2.Equals("XPSPort:"))
+							if (portName.Equals("XPSPort:"))
 							{
 								continue;
 							}
-							if (text2.Equals("PORTPROMPT:"))
+							if (portName.Equals("PORTPROMPT:"))
 							{
 								continue;
 							}
-							if (text2.Equals("TPVM:"))
+							if (portName.Equals("TPVM:"))
 							{
 								continue;
 							}
-							if (text2.Equals("nul:"))
+							if (portName.Equals("nul:"))
 							{
 								continue;
 							}
-							if (text2.Contains("\\"))
+							if (portName.Contains("\\"))
 							{
 								continue;
 							}
@@ -968,7 +966,7 @@ namespace LicenseAdmin
 						// still listed.
 						Form2.logger.Debug(ex);
 					}
-					list.Add(text);
+					list.Add(printer);
 				}
 			}
 			// Sorted by name, so list order does not follow install order.
@@ -1061,10 +1059,10 @@ namespace LicenseAdmin
 		/// </summary>
 		private void chkAllPritner_Click(object sender, EventArgs e)
 		{
-			bool @checked = this.chkAllPritner.Checked;
+			bool checkAll = this.chkAllPritner.Checked;
 			for (int i = 0; i < this.checkedListBox1.Items.Count; i++)
 			{
-				this.checkedListBox1.SetItemChecked(i, @checked);
+				this.checkedListBox1.SetItemChecked(i, checkAll);
 			}
 		}
 
