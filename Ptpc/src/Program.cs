@@ -170,9 +170,9 @@ namespace Ptpc
                 printer.RicPrintSample = settings.SecretPrintSettings?.RicPrintSample;
                 printer.PageOrientation = settings.PageOrientation;
                 printer.PageMediaSize = settings.PageMediaSize;
-                printer.PagePerSheet = settings.AgrgregateSettings?.PagePerSheet;
-                printer.PresentationDirection = settings.AgrgregateSettings?.PresentationDirection;
-                printer.AggregateBorder = settings.AgrgregateSettings?.AggregateBorder;
+                printer.PagePerSheet = settings.AggregateSettings?.PagePerSheet;
+                printer.PresentationDirection = settings.AggregateSettings?.PresentationDirection;
+                printer.AggregateBorder = settings.AggregateSettings?.AggregateBorder;
                 printer.DuplexingDirection = settings.DuplexingDirection;
                 printer.BookletOption = settings.BookletSettings?.BookletOption;
                 printer.PageResolution = settings.PageResolution;

@@ -11,7 +11,7 @@ namespace SmaPri.Server.Helper
 	/// </summary>
 	public class InfoHelper
 	{
-		public static string GetExeFullPaht()
+		public static string GetExeFullPath()
 		{
             return Assembly.GetEntryAssembly().Location;
         }
@@ -23,7 +23,7 @@ namespace SmaPri.Server.Helper
         /// <returns>フルパス</returns>
 		public static string GetExePath()
 		{
-			return Path.GetDirectoryName(GetExeFullPaht());
+			return Path.GetDirectoryName(GetExeFullPath());
 		}
 
         public static string GetFileVersion(string path)

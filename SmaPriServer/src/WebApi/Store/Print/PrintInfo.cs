@@ -55,10 +55,8 @@ namespace SmaPri.Server.WebApi.Store.Print
         /// 集約設定
         /// </summary>
         [DataMember(Name = "aggregate")]
-        public Aggregate AgrgregateSettings
+        public Aggregate AggregateSettings
         {
-            // The property name is spelled AgrgregateSettings while the JSON key is "aggregate";
-            // renaming it changes only C# callers, not the wire format.
             set { this._aggregateSettings = value; }
             get { return this._aggregateSettings; }
         }
